@@ -1,0 +1,10 @@
+namespace EvroLor.Common
+{
+	public enum ClickStatusEnum
+	{
+		KlickNode,
+		UeberKlickNode,	
+		UnterKlickNode,
+		Null
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Controls;
+
+namespace EvroLor.Common.Converters
+{
+    public class FormatingTime : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            double d = (double) value;
+            double frac = d - Math.Truncate(d);
+            int iMulti = System.Convert.ToInt32(Math.Round(60.0 * frac));
+            return Math.Truncate(d).ToString() + ":" + iMulti.ToString("00");            
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

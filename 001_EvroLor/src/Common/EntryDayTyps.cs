@@ -1,0 +1,9 @@
+namespace Evrolor.Common
+{
+	public enum EntryDayTyps
+	{
+		Day,
+		Morning,
+		Afternoon
+	}
+}

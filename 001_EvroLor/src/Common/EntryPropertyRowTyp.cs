@@ -1,0 +1,8 @@
+namespace Evrolor.Common
+{
+	public enum EntryPropertyRowTyp
+	{
+		HeadingRow,
+		PropertyRow
+	}
+}

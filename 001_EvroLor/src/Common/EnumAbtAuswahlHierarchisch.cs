@@ -1,0 +1,5 @@
+namespace EvroLor.Common
+{
+    public enum NodeType{OrgUnit,User}
+    public enum EnumAbtAuswahlHierarchisch {Hierarchisch,Einzeln }
+}

@@ -1,0 +1,10 @@
+namespace Evrolor.Common
+{
+	public enum MitarbeiterSortEnum
+	{
+		FirstName,
+		SurName,
+        PersonalNumber,
+		Position
+	}
+}

@@ -1,0 +1,9 @@
+namespace Evrolor.Common
+{
+	public enum MultiDictionaryPropertys
+	{
+		Key,
+		Value1,
+		Value2
+	}
+}

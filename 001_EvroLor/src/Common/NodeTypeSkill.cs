@@ -1,0 +1,4 @@
+namespace Evrolor.Common
+{
+    public enum NodeTypeSkill { Skill, SkillCategory, Root };
+}

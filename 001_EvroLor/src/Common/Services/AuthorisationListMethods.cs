@@ -1,0 +1,9 @@
+using EvroLor.Common.Core;
+using EvroLor.Utils;
+
+namespace EvroLor.Common.Services
+{
+    class AuthorisationListMethods
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using Evrolor.Zeiterfassung.Data.WawiReferences;
+
+namespace Evrolor.Zeiterfassung.Data
+{
+    public class Artikel : TimeTableType
+    {
+      
+        public Int64 WawiID { get; set; }
+        public string ArtikelNummer { get; set; }
+    }
+}

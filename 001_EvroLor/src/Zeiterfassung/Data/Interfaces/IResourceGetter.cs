@@ -1,0 +1,7 @@
+namespace Evrolor.Zeiterfassung.Data.Interfaces
+{
+    public interface IResourceGetter
+    {
+        string Get(string key);
+    }
+}

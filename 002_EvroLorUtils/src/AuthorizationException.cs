@@ -1,0 +1,12 @@
+using System;
+
+namespace EvroLor.Utils
+{
+    [Serializable()]
+    public class AuthorizationException : Exception
+    {
+        public AuthorizationException()
+        {
+        }
+    }
+}

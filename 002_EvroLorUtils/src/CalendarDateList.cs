@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace EvroLor.Utils
+{
+    [Serializable()]
+    public class CalendarDateList : List<CalendarDate>
+    {
+        public CalendarDateList()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace EvroLor.Utils
+{
+    public class CalendarDateRangeList : List<CalendarDateRange>
+    {
+    }
+}

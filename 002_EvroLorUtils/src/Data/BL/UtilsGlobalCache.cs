@@ -1,0 +1,14 @@
+using EvroLor.Utils.Data.BL.CashingAll;
+using System;
+
+namespace EvroLor.Utils.Data.BL
+{
+    public class UtilsGlobalCache
+    {
+        #region DATA
+        public static int counttest;
+        public static TimeSpan timetest;
+        public static int amInstancesCounter;
+        #endregion
+    }
+}

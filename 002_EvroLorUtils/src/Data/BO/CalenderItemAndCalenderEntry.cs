@@ -1,0 +1,8 @@
+namespace EvroLor.Utils.Data.BO
+{
+    public class CalenderItemAndCalenderEntry
+    {
+        public CalendarEntryWithType calendarEntryWithType { get; set; }
+        public CalendarEntry calendarEntry { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace EvroLor.Utils
+{
+    public enum GlobalSettingsChangeTyp
+    {
+        Null,
+        KundenLogo,
+        Licens,
+        IsDisableSkipSelection,
+        MaxArbeitsZeit,
+        IsInfoBoardAktiv,
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvroLor.Utils
+{
+    public enum LogSourcesEnum
+    {
+        SuiteApp = 1,
+        SuiteSyncService = 2
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvroLor.Utils
+{
+    public enum MessageContext
+    {
+        Unbekannt,
+        SkillWarnung
+    }
+}

@@ -1,0 +1,10 @@
+namespace EvroLor.Utils
+{
+    public enum MitarbeiterSortEnum
+    {
+        FirstName = 0,
+        SurName = 1,
+        PersonalNumber = 2,
+        Position = 3,
+    }
+}

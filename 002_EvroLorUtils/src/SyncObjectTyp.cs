@@ -1,0 +1,7 @@
+namespace EvroLor.Utils
+{
+    public enum SyncObjectTyp
+    {
+        User = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace System.Runtime.CompilerServices
+{
+    internal sealed class CallerMemberNameAttribute : Attribute
+    {
+        public CallerMemberNameAttribute()
+        {
+        }
+    }
+}

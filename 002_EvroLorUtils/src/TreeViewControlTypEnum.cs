@@ -1,0 +1,12 @@
+namespace EvroLor.Utils
+{
+    public enum TreeViewControlTypEnum
+    {
+        Null,
+        TabAbteilungenRessourcen,
+        MasterTabUM,
+        WndSelectUnitUsers,
+        WndTerminLeisten,
+        MonatsAbschliss
+    }
+}
