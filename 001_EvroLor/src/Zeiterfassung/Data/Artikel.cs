@@ -1,5 +1,4 @@
 using System;
-using Evrolor.Zeiterfassung.Data.WawiReferences;
 
 namespace Evrolor.Zeiterfassung.Data
 {

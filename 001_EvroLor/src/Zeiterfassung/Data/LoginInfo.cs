@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Runtime.Serialization;
+using EvroLor.UserManagement;
 
 namespace Evrolor.Zeiterfassung.Data
 {

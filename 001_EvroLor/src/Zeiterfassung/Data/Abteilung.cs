@@ -1,0 +1,7 @@
+namespace Evrolor.Zeiterfassung.Data
+{
+    public class Abteilung
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evrolor.Zeiterfassung.Data
+{
+    /// <summary>
+    /// Basis der Datenübertragungsobjekte
+    /// </summary>
+    public class DTO
+    {
+    }
+}

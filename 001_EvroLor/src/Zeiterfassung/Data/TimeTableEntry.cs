@@ -1,0 +1,9 @@
+namespace Evrolor.Zeiterfassung.Data
+{
+    /// <summary>
+    /// Ein Zeitstempel der Zeiterfassung
+    /// </summary>
+    public class TimeTableEntry
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evrolor.Zeiterfassung.Data
+{
+    /// <summary>
+    /// Eine Zeitbuchung
+    /// </summary>
+    public class Zeitbuchung
+    {
+    }
+}

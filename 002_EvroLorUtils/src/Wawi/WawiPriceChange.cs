@@ -1,0 +1,8 @@
+namespace EvroLor.Utils.Wawi {
+
+  /// <summary>
+  /// Preis eines Artikels aus der Warenwirtschaft
+  /// </summary>
+  public class WawiPriceChange {
+  }
+}
