@@ -23,10 +23,10 @@ namespace EvroLor.Utils
     /// <summary>
     /// Defines what logging items can be set.
     /// </summary>
-    public enum LogSettings
+    public enum LogSetting
     {
         ///<summary>1. bool - Determines if logging is enabled or not</summary>
-        LogActive,
+        Active,
 
         ///<summary>2. string - Options: console, file and msgbox, (Default string.Emty, no logging), 
         ///setting the value to file also acquires a second parameter LogFileName</summary>
@@ -34,17 +34,17 @@ namespace EvroLor.Utils
 
         /// <summary>3. string - The file name and extennsion. 
         /// Example YourProjectName.log</summary>
-        LogFileName,
+        FileName,
 
         ///<summary>4. string - Options: short, medium, long, full 
         ///(Default string.Empty, no time stamp)</summary>
-        LogTimestampFormat,
+        LogDateTimeFormat,
 
         /// <summary>5. Options: None, Once, Size, Date, Composite	</summary>
         RollingStyle,
 
         /// <summary>The max log file size in KB. Only valid if LogRollingStyle = Size</summary>
-        MaxSize,
+        RollingRuleValue,
 
         /// <summary>Options: 
         /// Off,Fatal,Error,Warn,Info,Debug,All </summary>

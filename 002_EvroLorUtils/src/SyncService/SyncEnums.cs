@@ -9,6 +9,15 @@ namespace EvroLor.Utils.SyncService
     }
 
     /// <summary>
+    /// Namen der Einstellungen (Spalte setting)
+    /// </summary>
+    public enum SyncSettingsEnum
+    {
+        /// <summary>nach wie vielen Tagen Logs gelöscht werden</summary>
+        Global_LogDeleteDays
+    }
+
+    /// <summary>
     /// Art eines Objekts, das an einem Job (Bericht) hängt
     /// </summary>
     public enum SyncJobHasObjectTyp

@@ -215,6 +215,14 @@ namespace EvroLor.Utils.Data.BL
             return Save(extendedMsg, "", null, LogErrorTyp.Extended, appModul);
         }
 
+        /// <summary>
+        /// Error - speichert einen Fehler mit seinem Fehlercode
+        /// </summary>
+        public static bool Save(int errorCode, string message, string stackTrace, Exception innerExeption)
+        {
+            return Save(errorCode == 0 ? message : errorCode + " " + message, stackTrace, innerExeption, LogErrorTyp.Error);
+        }
+
         private static bool Save(string message = null, string stackTrace = null, Exception innerExeption = null, LogErrorTyp errorTyp = LogErrorTyp.Info, LogAppModul appModul = LogAppModul.Null, int kontextTyp = 0)
         {
             try

@@ -11,14 +11,12 @@ namespace EvroLor.Utils.Data.BL
 
 		public static GlobalParameter GetItem(string parameter)
 		{
-			var service = new GlobalParameterManager();
-            return service.GetItem(parameter, false);
+            return GlobalParameterManager.GetItem(parameter, false);
 		}
 		public static bool Save(GlobalParameter parameter)
 		{
-			var service = new GlobalParameterManager();
 			GetItem(parameter.parameter);
-			return service.Save(parameter);
+			return GlobalParameterManager.Save(parameter);
 		}
 		public static bool Save(string parameter, string value)
 		{
@@ -30,18 +28,16 @@ namespace EvroLor.Utils.Data.BL
 
 			GetItem(parameter);
 
-			var service = new GlobalParameterManager();
 			if (parameter == "DATACACHE")
 			{
 				_dataCacheOnOff = (value == "1");
 			}
-			return service.Save(gp);
+			return GlobalParameterManager.Save(gp);
 		}
 
 		public static void Refresh()
 		{
-			var service = new GlobalParameterManager();
-			service.Refresh();
+			GlobalParameterManager.Refresh();
 			_dataCacheOnOff = false;
 			_dataCacheRead = false;
 		}
