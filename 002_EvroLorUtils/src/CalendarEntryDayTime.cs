@@ -17,6 +17,14 @@ namespace EvroLor.Utils
 
         public RequestModeTime End { get; set; }
 
+        /// <summary>
+        /// Schlüssel für die Spalte calendarEntryDayTimeID, z.B. "ALL_DAY"
+        /// </summary>
+        public string ID
+        {
+            get { return Start.ToString(); }
+        }
+
         public CalendarEntryDayTime(RequestModeTime start, RequestModeTime end)
         {
             Start = start;

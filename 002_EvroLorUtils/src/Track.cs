@@ -288,8 +288,7 @@ namespace EvroLor.Utils
 
             static public void Refresh()
             {
-                Data.BL.GlobalParameterManager manager = new GlobalParameterManager();
-                manager.Refresh();
+                GlobalParameterManager.Refresh();
             }
         }
 

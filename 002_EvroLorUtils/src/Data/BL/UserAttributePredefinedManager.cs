@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using EvroLor.Utils.Data.DAL;
-using EvroLor.Utils.Data.BL.CashingAll;
 using EvroLor.Utils.Data.BO;
 
 namespace EvroLor.Utils.Data.BL

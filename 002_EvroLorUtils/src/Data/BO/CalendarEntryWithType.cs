@@ -7,6 +7,7 @@ namespace EvroLor.Utils.Data.BO
         public int calendarEntryTypeID { get; set; }
         public string calendarEntryType { get; set; }
         public string calendarEntryClassID { get; set; }
+        public string calendarEntryChangeTypeID { get; set; }
         public System.DateTime entryStart { get; set; }
         public System.DateTime entryEnd { get; set; }
         public int prioritaet { get; set; }

@@ -175,6 +175,104 @@ namespace EvroLor.Utils.Data.DAL
             cmd.Parameters.Add("@GEAENDERT_DATUM", SqlDbType.DateTimeOffset).Value = DateTimeOffset.Now;
         }
 
+        /// <summary>
+        /// Abfrage der Kalendereinträge eines Benutzers im Zeitraum mit Art, Priorität und allen Statusänderungen.
+        /// Der Text endet in der WHERE-Bedingung; suffix wird angehängt (weitere Bedingungen, ORDER BY).
+        /// </summary>
+        public static string QueryCalendarEntryWithTypeAndChange(ulong userId, DateTime start, DateTime end, string suffix)
+        {
+            return "SELECT ce.calendarEntryID, ce.userID, ce.calendarEntryTypeID, cet.calendarEntryType, cet.calendarEntryClassID, " +
+                "cec.calendarEntryChangeTypeID, ce.entryStart, ce.entryEnd, cete.prioritaet " +
+                "FROM CalendarEntry ce " +
+                "INNER JOIN CalendarEntryChange cec ON cec.calendarEntryID = ce.calendarEntryID " +
+                "INNER JOIN CalendarEntryType cet ON cet.calendarEntryTypeID = ce.calendarEntryTypeID " +
+                "LEFT JOIN CalendarEntryTypeExtra cete ON cete.calendarEntryTypeID = ce.calendarEntryTypeID " +
+                "WHERE ce.userID = " + userId + " AND ce.entryStart <= " + SqlDate(end) + " AND ce.entryEnd >= " + SqlDate(start) + suffix;
+        }
+
+        /// <summary>
+        /// Abfrage der Kalendereinträge eines Benutzers, die in den Zeitraum fallen
+        /// </summary>
+        public static string QueryCalendarEntryInPeriod(ulong userId, DateTime start, DateTime end)
+        {
+            return "SELECT calendarEntryID, userID, entryStart, entryEnd FROM CalendarEntry " +
+                "WHERE userID = " + userId + " AND entryStart <= " + SqlDate(end) + " AND entryEnd >= " + SqlDate(start);
+        }
+
+        /// <summary>
+        /// Abfrage der letzten Statusänderung eines Kalendereintrags
+        /// </summary>
+        public static string QueryGetLastEntryChange(ulong calendarEntryID)
+        {
+            return "SELECT TOP 1 calendarEntryChangeTypeID, changeDateTime FROM CalendarEntryChange " +
+                "WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC";
+        }
+
+        /// <summary>
+        /// Abfrage der letzten Statusänderung jedes Kalendereintrags, der in den Zeitraum fällt
+        /// </summary>
+        public static string QueryCalendarEntryChangeCalendarEntryChangeType(DateTime start, DateTime end)
+        {
+            return "SELECT cec.calendarEntryID, cec.changerUserID, cec.changeDateTime, cec.calendarEntryChangeTypeID, cec.changeGuid " +
+                "FROM CalendarEntryChange cec INNER JOIN CalendarEntry ce ON ce.calendarEntryID = cec.calendarEntryID " +
+                "WHERE ce.entryStart <= " + SqlDate(end) + " AND ce.entryEnd >= " + SqlDate(start) +
+                " AND cec.changeDateTime = (SELECT MAX(c2.changeDateTime) FROM CalendarEntryChange c2 WHERE c2.calendarEntryID = cec.calendarEntryID)";
+        }
+
+        /// <summary>
+        /// Abfrage der letzten Statusänderung eines Kalendereintrags
+        /// </summary>
+        public static string QueryCalendarEntryChangeCalendarEntryChangeType(UInt64 calendarEntryID)
+        {
+            return "SELECT TOP 1 calendarEntryID, changerUserID, changeDateTime, calendarEntryChangeTypeID, changeGuid " +
+                "FROM CalendarEntryChange WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC";
+        }
+
+        /// <summary>
+        /// Abfrage aller Arten von Kalendereinträgen mit ihren Bezeichnungen und ihrer Priorität (ohne Zeile in
+        /// CalendarEntryTypeExtra: id und prioritaet NULL). Geht durch string.Format, enthält also keine geschweifte Klammer.
+        /// </summary>
+        public static string CalendarEntryTypePrio()
+        {
+            return "SELECT cet.calendarEntryTypeID, cet.calendarEntryType, cet.calendarEntryType_DE, cet.calendarEntryType_GR, cet.calendarEntryType_RU, " +
+                "cet.calendarEntryClassID, cete.prioritaet, cete.id " +
+                "FROM CalendarEntryType cet LEFT JOIN CalendarEntryTypeExtra cete ON cete.calendarEntryTypeID = cet.calendarEntryTypeID";
+        }
+
+        /// <summary>
+        /// Abfrage aller Arten von Kalendereinträgen mit ihrer Priorität (ohne Zeile in CalendarEntryTypeExtra: id und prioritaet NULL).
+        /// Geht durch string.Format, enthält also keine geschweifte Klammer.
+        /// </summary>
+        public static string CalendarEntryTypeExtra()
+        {
+            return "SELECT cet.calendarEntryTypeID, cet.calendarEntryType, cete.prioritaet, cete.id, cet.calendarEntryClassID " +
+                "FROM CalendarEntryType cet LEFT JOIN CalendarEntryTypeExtra cete ON cete.calendarEntryTypeID = cet.calendarEntryTypeID";
+        }
+
+        /// <summary>
+        /// Abfrage der Zeiteinstellungen eines Kontexts
+        /// </summary>
+        public static string TimeSetting(long kontextID, long kontextTypID)
+        {
+            return "SELECT kontextTypID, kontextID, setting, value FROM TimeSetting WHERE kontextID = " + kontextID + " AND kontextTypID = " + kontextTypID;
+        }
+
+        /// <summary>
+        /// Abfrage einer Zeiteinstellung eines Kontexts
+        /// </summary>
+        public static string TimeSetting(long kontextID, long kontextTypID, string setting)
+        {
+            return TimeSetting(kontextID, kontextTypID) + " AND setting = '" + (setting ?? "").Replace("'", "''") + "'";
+        }
+
+        /// <summary>
+        /// Datum als T-SQL-Literal im Format ISO 8601 (unabhängig von Sprache und DATEFORMAT des Servers)
+        /// </summary>
+        private static string SqlDate(DateTime value)
+        {
+            return "'" + value.ToString("yyyy-MM-ddTHH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
+        }
+
         private static bool Exists(string sql, string name, string column = null)
         {
             return Convert.ToInt64(ExecuteScalar(sql, name, column)) > 0;
