@@ -6,8 +6,8 @@ using System.Data;
 using System.Threading;
 using System.Windows;
 using EvroLor.Utils.Data.BL;
-using EvroLor.Utils.Data.BL.Extensions;
 using EvroLor.Utils.Data.DAL;
+using Evrolor.Zeiterfassung.Data.Overtime;
 
 
 namespace EvroLor.Utils.Data.DBUpdate
@@ -27,7 +27,7 @@ namespace EvroLor.Utils.Data.DBUpdate
 
             try
             {
-                IDataReader reader0 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
+                var reader0 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
                 if (!reader0.HasRows)
                 {
                     strSql = "INSERT INTO CalendarEntryType (calendarEntryType, calendarEntryClassID, calendarEntryCollisionTypeID, isAbsence, visible, planMode, multipleApproval, fullAssistantRights,  outOfOfficeEmail, doExchangeEntry, chargeValue, foreColor, backColor, calendarEntryDayTypeID, dayValue, hourValue, shortName, sendEmail, requestMode, approvalRequired, ignoreVisibleALTA, sortingNumber, prioritaet, isStellvertreterAktiviert, istVerfuegbar, deputyActivation, defaultStatus) VALUES('" + te.AbsName + "', '" + te.CalClass + "', 'OFF', 0, " +
@@ -49,7 +49,7 @@ namespace EvroLor.Utils.Data.DBUpdate
 
         public static string GetStatusOfCalendarEntry(ulong ID)
         {
-            IDataReader calendarEntry = StoredProceduresManager.GetCalendarEntryByID("de", ID).CreateDataReader();
+            var calendarEntry = StoredProceduresManager.GetCalendarEntryByID("de", ID).CreateDataReader();
             List<KeyValuePair<DateTime, string>> keyValuePairs = new List<KeyValuePair<DateTime, string>>();
             if (calendarEntry.HasRows)
             {
@@ -75,7 +75,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 string query = "SELECT TOP 1 calendarEntryTypeID FROM CalendarEntryType WHERE calendarEntryClassID ='ZE_MOD_AUSZAHLUNG' AND isDeleted = 0 " +
                                $"order by calendarEntryTypeID";
-                IDataReader reader = DAL.Contect.OpenCommand(query, false, "").CreateDataReader();
+                var reader = DAL.Contect.OpenCommand(query, false, "").CreateDataReader();
                 if (reader.HasRows)
                 {
                     Thread.Sleep(dbPauseParameter);
@@ -103,7 +103,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                 string sql = "SELECT * FROM [TimeUeberstundenEintraege] WHERE geloescht = 0 AND status = 99";
                 string sqlUpdate = "UPDATE TimeUeberstundenEintraege SET status = 2 WHERE id = @ID";
 
-                IDataReader reader = DAL.Contect.OpenCommand(sql, false, "").CreateDataReader();
+                var reader = DAL.Contect.OpenCommand(sql, false, "").CreateDataReader();
 
                 List<ZEEntry> entries = new List<ZEEntry>();
                 if (reader.HasRows)
@@ -144,7 +144,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 string calendarSql = "SELECT * FROM [CalendarEntry] WHERE overTimeMinutes <> 0";
-                IDataReader calendarEntries = DAL.Contect.OpenCommand(calendarSql, false, "").CreateDataReader();
+                var calendarEntries = DAL.Contect.OpenCommand(calendarSql, false, "").CreateDataReader();
                 List<ZEEntry> entries = new List<ZEEntry>();
                 if (calendarEntries.HasRows)
                 {
@@ -201,7 +201,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                 string uSql = "UPDATE TimeUeberstundenEintraege SET calendarEntryId = @ENTRY_ID, status = 99 WHERE id = @ID";
                 string uSql2 = "UPDATE CalendarEntry SET overTimeMinutes = @STUNDEN WHERE calendarEntryID = @ENTRY_ID";
 
-                IDataReader reader2 = DAL.Contect.OpenCommand(sql2, false, "").CreateDataReader();
+                var reader2 = DAL.Contect.OpenCommand(sql2, false, "").CreateDataReader();
 
                 List<ZEEntry> entries2 = new List<ZEEntry>();
                 if (reader2.HasRows)
@@ -268,7 +268,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                         try
                         {
                             string sql3 = String.Format("SELECT overTimeMinutes FROM CalendarEntry WHERE calendarEntryID = {0}", ent.calendarEntryId);
-                            IDataReader reader3 = DAL.Contect.OpenCommand(sql3, false, "").CreateDataReader();
+                            var reader3 = DAL.Contect.OpenCommand(sql3, false, "").CreateDataReader();
 
                             if (reader3.HasRows)
                             {
@@ -286,7 +286,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                         if (overtime == 0 && ent.stunden.TotalMinutes != 0)
                         {
                             string sql3 = String.Format("SELECT userID FROM [CalendarEntry] WHERE calendarEntryID ={0}", ent.calendarEntryId);
-                            IDataReader userIDReader = DAL.Contect.OpenCommand(sql3, false, "").CreateDataReader();
+                            var userIDReader = DAL.Contect.OpenCommand(sql3, false, "").CreateDataReader();
                             bool wasUser = false;
                             if (userIDReader.HasRows)
                             {
@@ -578,7 +578,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             string strSql = "SELECT * FROM CalendarEntryClass WHERE calendarEntryClassID ='" + EscapeSqlValue(classId) + "'";
             try
             {
-                IDataReader reader3 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
+                var reader3 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
                 if (!reader3.HasRows)
                 {
                     Thread.Sleep(dbPauseParameter);

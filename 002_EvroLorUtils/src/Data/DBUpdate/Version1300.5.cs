@@ -2,7 +2,6 @@ using EvroLor.Utils.Data;
 using EvroLor.Utils.Data.BL;
 using EvroLor.Utils.Data.BO;
 using EvroLor.Utils.Data.DAL;
-using EvroLor.Utils.Data.DML;
 using System;
 using System.Collections.Generic;
 using System.Data;

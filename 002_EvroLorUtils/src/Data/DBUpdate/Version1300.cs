@@ -1,6 +1,5 @@
 using EvroLor.Utils.Data.BL;
 using EvroLor.Utils.Data.DAL;
-using EvroLor.Utils.System;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

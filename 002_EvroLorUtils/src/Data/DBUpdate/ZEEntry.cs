@@ -1,4 +1,5 @@
 using System;
+using Evrolor.Zeiterfassung.Data.Overtime;
 
 namespace EvroLor.Utils.Data.DBUpdate
 {
