@@ -1,12 +1,13 @@
 using System;
 using EvroLor.Utils.Data.BL;
 using EvroLor.Utils.Data.DAL;
+using EvroLor.Utils.Data.DBUpdate;
 
 namespace EvroLor.Example
 {
     /// <summary>
     /// Beispiel eines Aufrufers: verbindet sich mit einem laufenden SQL Server (oder dem Stand-in),
-    /// legt das Grundschema an und nutzt einige Aufgaben der Bibliothek.
+    /// legt das Grundschema an, bringt es mit Version1300.Update2142 … Update2171 auf den aktuellen Stand und nutzt einige Aufgaben der Bibliothek.
     /// Aufruf: mono EvroLor.Example.exe "Data Source=127.0.0.1,PORT;User ID=evrolor;Password=evrolor"
     /// </summary>
     public static class Program
@@ -19,6 +20,12 @@ namespace EvroLor.Example
                 Console.WriteLine("Grundschema konnte nicht angelegt werden");
                 return 1;
             }
+
+            // Die Updates führt der Aufrufer der Reihe nach aus; jedes prüft selbst, was schon da ist.
+            for (int nr = 2142; nr <= 2171; nr++)
+                if (!(bool)typeof(Version1300).GetMethod("Update" + nr).Invoke(null, null))
+                    Console.WriteLine("Update" + nr + " fehlgeschlagen");
+            Console.WriteLine("Datenbank-Update 2142-2171 fertig, Fehler: '" + Version1300.updateErrors + "'");
 
             AppLogManager.UserName = "Beispiel";
             AppLogManager.Info("Beispiel gestartet");

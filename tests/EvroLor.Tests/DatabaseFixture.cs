@@ -1,15 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using EvroLor.Utils.Data.DAL;
+using EvroLor.Utils.Data.DBUpdate;
 using Xunit;
 
 namespace EvroLor.Tests
 {
     /// <summary>
     /// Startet den SQL-Server-Stand-in (stubs/SqlServerStandIn) auf einem freien Port mit einer frischen
-    /// Datenbankdatei, richtet Contect.ConnectionString darauf und spielt das Grundschema ein.
+    /// Datenbankdatei, richtet Contect.ConnectionString darauf, spielt das Grundschema ein und bringt es mit
+    /// Version1300.Update2142 … Update2171 auf den aktuellen Stand.
     /// </summary>
     public sealed class DatabaseFixture : IDisposable
     {
@@ -39,6 +42,22 @@ namespace EvroLor.Tests
             Contect.ConnectionString = ConnectionString;
             if (!Contect.ExcuteScript("BaseSchema.sql"))
                 throw new InvalidOperationException("BaseSchema.sql failed");
+            Version1300.dbPauseParameter = 0;
+            var failed = RunUpdates();
+            if (failed.Count > 0)
+                throw new InvalidOperationException(string.Join(", ", failed) + " failed: " + Version1300.updateErrors);
+        }
+
+        /// <summary>
+        /// Ruft Update2142 … Update2171 der Reihe nach auf; liefert die Namen derer, die false zurückgaben.
+        /// </summary>
+        public static List<string> RunUpdates()
+        {
+            var failed = new List<string>();
+            for (int nr = 2142; nr <= 2171; nr++)
+                if (!(bool)typeof(Version1300).GetMethod("Update" + nr).Invoke(null, null))
+                    failed.Add("Update" + nr);
+            return failed;
         }
 
         public void Dispose()
