@@ -4,7 +4,7 @@ using EvroLor.UserManagement;
 
 namespace Evrolor.Zeiterfassung.Data
 {
-    public class Mitarbeiter
+    public class Mitarbeiter : IKontext
     {
         public Mitarbeiter()
         {
@@ -18,6 +18,17 @@ namespace Evrolor.Zeiterfassung.Data
         }
 
         public ulong ID { get; set; }
+
+        public KontextTyp KtxTyp
+        {
+            get { return KontextTyp.Mitarbeiter; }
+        }
+
+        public ulong KtxId
+        {
+            get { return ID; }
+            set { ID = value; }
+        }
 
         public string FirstName { get; set; }
 
