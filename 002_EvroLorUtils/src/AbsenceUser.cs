@@ -75,5 +75,24 @@ namespace EvroLor.Utils
         public List<UserAttribute> Attributes { get; } = new List<UserAttribute>();
 
         public bool IstHistorischeArbeitszeitAktiv { get; set; }
+
+        public AuthorisationList Authorisations { get; set; }
+
+        public Gender Gender { get; set; }
+
+        /// <summary>
+        /// Geplante Arbeitszeit je Wochentag
+        /// </summary>
+        public WorkDayList WorkDays { get; set; } = new WorkDayList();
+
+        /// <summary>
+        /// Ein Wochentag mit geplanter Arbeitszeit ist ein Arbeitstag.
+        /// </summary>
+        public bool IsWorkDay(DayOfWeek dayOfWeek)
+        {
+            WorkWeekDay weekDay = ArbeitszeitDefinition.TransformToWorkWeekDay(dayOfWeek);
+
+            return WorkDays.Exists(w => w.WeekDay == weekDay && w.WorkTime > 0);
+        }
     }
 }

@@ -1621,6 +1621,7 @@ namespace EvroLor.Utils
 				cmd.Parameters.Add("@PROZENTUAL", SqlDbType.Float).Value = partWorkTime.Prozentual;
 
 				AddTrackingDataInsert(cmd, loggedUserId);
+				AddTrackingDataUpdate(cmd, loggedUserId);
 
 				conn.Open();
 				object tmp = cmd.ExecuteScalar();

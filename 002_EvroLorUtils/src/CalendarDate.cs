@@ -44,6 +44,18 @@ namespace EvroLor.Utils
         public CalendarDate RelatedCalendarDate { get; set; }
 
         public string IsVacationLabel { get; set; }
+
+        /// <summary>
+        /// Datum des Tages im angegebenen Jahr: Tag und Monat von DateValue bzw. das Datum des bezogenen Tages, jeweils um OffsetDays verschoben.
+        /// </summary>
+        public DateTime GetHolidayValue(int year)
+        {
+            DateTime basis = RelatedCalendarDate != null && RelatedCalendarDate.ID != ID
+                ? RelatedCalendarDate.GetHolidayValue(year)
+                : new DateTime(year, DateValue.Month, Math.Min(DateValue.Day, DateTime.DaysInMonth(year, DateValue.Month)));
+
+            return basis.AddDays(OffsetDays);
+        }
     }
 
     /// <summary>

@@ -65,6 +65,33 @@ namespace EvroLor.Utils
         public int GroupId { get; set; }
 
         /// <summary>
+        /// Angerechneter Wert des Eintrags in Tagen nach den geltenden Regeln (vom Aufrufer gesetzt)
+        /// </summary>
+        public decimal TotalChargeValueInDaysWithCurrentRules { get; set; }
+
+        /// <summary>
+        /// Tageszeit, die der Eintrag am angegebenen Tag belegt: "MORNING" am letzten Tag bei EndVormittag,
+        /// "AFTERNOON" am ersten Tag bei StartNachmittag, sonst "ALL_DAY".
+        /// </summary>
+        public string GetEntryDayTime(DateTime tag)
+        {
+            bool ersterTag = tag.Date == EntryStart.Date;
+            bool letzterTag = tag.Date == EntryEnd.Date;
+
+            if (letzterTag && EndVormittag && !(ersterTag && StartNachmittag))
+            {
+                return "MORNING";
+            }
+
+            if (ersterTag && StartNachmittag && !(letzterTag && EndVormittag))
+            {
+                return "AFTERNOON";
+            }
+
+            return "ALL_DAY";
+        }
+
+        /// <summary>
         /// Statusänderungen des Eintrags
         /// </summary>
         public List<CalendarEntryChange> ChangeEntries { get; } = new List<CalendarEntryChange>();

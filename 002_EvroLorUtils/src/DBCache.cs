@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace EvroLor.Utils
 {
@@ -22,6 +23,16 @@ namespace EvroLor.Utils
         /// bis wann deltaTime gilt
         /// </summary>
         public DateTime deltaTimeReset { get; set; }
+
+        /// <summary>
+        /// Sperre für <see cref="AZDefinitionenDerTage"/>
+        /// </summary>
+        public readonly object AZDefinition_lock = new object();
+
+        /// <summary>
+        /// Historische Arbeitszeitdefinitionen je "Mitarbeiter-ID_Datum"
+        /// </summary>
+        public Dictionary<string, List<ArbeitszeitDefinition>> AZDefinitionenDerTage { get; } = new Dictionary<string, List<ArbeitszeitDefinition>>();
     }
 
     /// <summary>
@@ -35,6 +46,35 @@ namespace EvroLor.Utils
         public static DateTimeOffset GetCurrentTime()
         {
             return DateTimeOffset.Now;
+        }
+
+        /// <summary>
+        /// 00:00 desselben Tages mit demselben Offset
+        /// </summary>
+        public static DateTimeOffset GetStartOfDateWithOffset(DateTimeOffset value)
+        {
+            return new DateTimeOffset(value.Date, value.Offset);
+        }
+
+        /// <summary>
+        /// Letzter Zeitpunkt (23:59:59.9999999) desselben Tages mit demselben Offset
+        /// </summary>
+        public static DateTimeOffset GetEndOfDateWithOffset(DateTimeOffset value)
+        {
+            return new DateTimeOffset(value.Date.AddDays(1).AddTicks(-1), value.Offset);
+        }
+
+        /// <summary>
+        /// Schneidet alles unter einer Millisekunde ab
+        /// </summary>
+        public static DateTimeOffset TruncateToMilliseconds(DateTimeOffset value)
+        {
+            return value.AddTicks(-(value.Ticks % TimeSpan.TicksPerMillisecond));
+        }
+
+        public static bool IsYearMonthDaySame(DateTime a, DateTime b)
+        {
+            return a.Date == b.Date;
         }
     }
 }

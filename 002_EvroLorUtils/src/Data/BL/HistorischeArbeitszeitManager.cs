@@ -1,12 +1,9 @@
 using Evrolor.Common;
-using EvroLor.Utils.Data.BL.Nachrichten;
 using EvroLor.Utils.Data.DAL;
-using LogManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Utils.Data.DAL;
 
 namespace EvroLor.Utils.Data.BL
 {                       

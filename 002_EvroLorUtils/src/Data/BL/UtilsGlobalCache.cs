@@ -1,4 +1,3 @@
-using EvroLor.Utils.Data.BL.CashingAll;
 using System;
 
 namespace EvroLor.Utils.Data.BL

@@ -1,4 +1,5 @@
 using System.Drawing;
+using EvroLor.Utils;
 
 namespace EvroLor.UserManagement
 {
@@ -27,5 +28,7 @@ namespace EvroLor.UserManagement
         public Color BackColor { get; set; }
 
         public string ExchangeCalendar { get; set; }
+
+        public AuthorisationList Authorisations { get; set; }
     }
 }
