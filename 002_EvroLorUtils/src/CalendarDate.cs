@@ -46,11 +46,11 @@ namespace EvroLor.Utils
         public string IsVacationLabel { get; set; }
 
         /// <summary>
-        /// Datum des Tages im angegebenen Jahr: Tag und Monat von DateValue bzw. das Datum des bezogenen Tages, jeweils um OffsetDays verschoben.
+        /// Datum des Tages im angegebenen Jahr: Tag und Monat von DateValue bzw. das Datum des bezogenen Tages (ID > 0; der Zwischenspeicher legt ohne Bezug einen Tag mit ID 0 an), jeweils um OffsetDays verschoben.
         /// </summary>
         public DateTime GetHolidayValue(int year)
         {
-            DateTime basis = RelatedCalendarDate != null && RelatedCalendarDate.ID != ID
+            DateTime basis = RelatedCalendarDate != null && RelatedCalendarDate.ID > 0
                 ? RelatedCalendarDate.GetHolidayValue(year)
                 : new DateTime(year, DateValue.Month, Math.Min(DateValue.Day, DateTime.DaysInMonth(year, DateValue.Month)));
 
