@@ -78,3 +78,118 @@ BEGIN
 		INSERT INTO GlobalDefaults (parameter, value) VALUES (@parameter, @value)
 END
 GO
+-- Kalender: Klassen und Typen der Einträge, Einträge, ihre Änderungen, Prioritäten der Typen, für Benutzer verborgene Typen, Nachrichten
+CREATE TABLE [dbo].[CalendarEntryClass](
+	[calendarEntryClassID] [varchar](30) NOT NULL,
+	[calendarEntryClass] [nvarchar](100) NULL,
+	[calendarEntryClass_DE] [nvarchar](100) NULL,
+ CONSTRAINT [PK_CalendarEntryClass] PRIMARY KEY CLUSTERED ([calendarEntryClassID] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[CalendarEntryType](
+	[calendarEntryTypeID] [int] IDENTITY(1,1) NOT NULL,
+	[calendarEntryType] [nvarchar](100) NULL,
+	[calendarEntryType_DE] [nvarchar](100) NULL,
+	[calendarEntryType_GR] [nvarchar](100) NULL,
+	[calendarEntryType_RU] [nvarchar](100) NULL,
+	[calendarEntryClassID] [varchar](30) NOT NULL,
+	[calendarEntryCollisionTypeID] [varchar](20) NOT NULL DEFAULT ('OFF'),
+	[isAbsence] [bit] NOT NULL DEFAULT (0),
+	[visible] [bit] NOT NULL DEFAULT (1),
+	[planMode] [bit] NOT NULL DEFAULT (0),
+	[multipleApproval] [bit] NOT NULL DEFAULT (0),
+	[fullAssistantRights] [bit] NOT NULL DEFAULT (0),
+	[outOfOfficeEmail] [bit] NOT NULL DEFAULT (0),
+	[doExchangeEntry] [bit] NOT NULL DEFAULT (0),
+	[chargeValue] [int] NOT NULL DEFAULT (0),
+	[foreColor] [int] NOT NULL DEFAULT (0),
+	[backColor] [int] NOT NULL DEFAULT (0),
+	[calendarEntryDayTypeID] [varchar](30) NULL,
+	[dayValue] [decimal](9, 2) NOT NULL DEFAULT (0),
+	[hourValue] [decimal](9, 2) NOT NULL DEFAULT (0),
+	[shortName] [nvarchar](10) NULL,
+	[sendEmail] [bit] NOT NULL DEFAULT (0),
+	[requestMode] [bit] NOT NULL DEFAULT (0),
+	[approvalRequired] [bit] NOT NULL DEFAULT (0),
+	[ignoreVisibleALTA] [bit] NOT NULL DEFAULT (0),
+	[sortingNumber] [int] NOT NULL DEFAULT (0),
+	[prioritaet] [int] NOT NULL DEFAULT (0),
+	[isStellvertreterAktiviert] [bit] NOT NULL DEFAULT (0),
+	[istVerfuegbar] [bit] NOT NULL DEFAULT (1),
+	[deputyActivation] [int] NOT NULL DEFAULT (0),
+	[defaultStatus] [varchar](20) NULL,
+	[notificationType] [int] NULL,
+	[isDeleted] [bit] NOT NULL DEFAULT (0),
+ CONSTRAINT [PK_CalendarEntryType] PRIMARY KEY CLUSTERED ([calendarEntryTypeID] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[CalendarEntryChangeType](
+	[calendarEntryChangeTypeID] [varchar](20) NOT NULL,
+	[displayPriority] [int] NOT NULL DEFAULT (0),
+	[calendarEntryChangeType] [nvarchar](100) NULL,
+	[calendarEntryChangeType_DE] [nvarchar](100) NULL,
+ CONSTRAINT [PK_CalendarEntryChangeType] PRIMARY KEY CLUSTERED ([calendarEntryChangeTypeID] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[CalendarEntry](
+	[calendarEntryID] [bigint] IDENTITY(1,1) NOT NULL,
+	[userID] [bigint] NOT NULL,
+	[entryStart] [datetime] NOT NULL,
+	[entryEnd] [datetime] NOT NULL,
+	[caption] [nvarchar](255) NULL,
+	[calendarEntryTypeID] [int] NOT NULL,
+	[visible] [bit] NOT NULL DEFAULT (1),
+	[deputyID] [bigint] NULL,
+	[deputy2Id] [bigint] NULL,
+	[deputy3Id] [bigint] NULL,
+	[deputy4Id] [bigint] NULL,
+	[deputy5Id] [bigint] NULL,
+	[calendarEntryDayTimeID] [varchar](30) NULL,
+	[overTimeMinutes] [int] NOT NULL DEFAULT (0),
+	[approveCount] [int] NOT NULL DEFAULT (0),
+	[StartNachmittag] [bit] NOT NULL DEFAULT (0),
+	[EndVormittag] [bit] NOT NULL DEFAULT (0),
+	[groupId] [int] NOT NULL DEFAULT (0),
+	-- kommt mit Update2160
+	[isOverTimeCustom] [bit] NOT NULL DEFAULT (0),
+ CONSTRAINT [PK_CalendarEntry] PRIMARY KEY CLUSTERED ([calendarEntryID] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[CalendarEntryChange](
+	[calendarEntryChangeID] [bigint] IDENTITY(1,1) NOT NULL,
+	[changerUserID] [bigint] NOT NULL,
+	[calendarEntryID] [bigint] NOT NULL,
+	[changeDateTime] [datetime] NOT NULL,
+	[calendarEntryChangeTypeID] [varchar](20) NOT NULL,
+	[comment] [nvarchar](max) NULL,
+	[changeGuid] [uniqueidentifier] NULL,
+ CONSTRAINT [PK_CalendarEntryChange] PRIMARY KEY CLUSTERED ([calendarEntryChangeID] ASC) ON [PRIMARY]
+) ON [PRIMARY] TEXTIMAGE_ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[CalendarEntryTypeExtra](
+	[id] [int] IDENTITY(1,1) NOT NULL,
+	[calendarEntryTypeID] [int] NOT NULL,
+	[prioritaet] [int] NOT NULL,
+ CONSTRAINT [PK_CalendarEntryTypeExtra] PRIMARY KEY CLUSTERED ([id] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+-- Typen, deren Einträge der Benutzer in der Kalenderansicht nicht sehen darf (GetEntriesForCurrentView.sql)
+CREATE TABLE [dbo].[CalendarEntryTypeHidden](
+	[userID] [bigint] NOT NULL,
+	[calendarEntryTypeID] [int] NOT NULL,
+ CONSTRAINT [PK_CalendarEntryTypeHidden] PRIMARY KEY CLUSTERED ([userID] ASC, [calendarEntryTypeID] ASC) ON [PRIMARY]
+) ON [PRIMARY]
+GO
+CREATE TABLE [dbo].[Message](
+	[messageID] [bigint] IDENTITY(1,1) NOT NULL,
+	[fromUserID] [bigint] NOT NULL,
+	[toUserID] [bigint] NOT NULL,
+	[msgDate] [datetime] NOT NULL,
+	[msgSubject] [nvarchar](255) NULL,
+	[msgBody] [nvarchar](max) NULL,
+	[calendarEntryID] [bigint] NOT NULL DEFAULT (0),
+	[showActionLinks] [bit] NOT NULL DEFAULT (0),
+	[firstEntryId] [bigint] NOT NULL DEFAULT (0),
+ CONSTRAINT [PK_Message] PRIMARY KEY CLUSTERED ([messageID] ASC) ON [PRIMARY]
+) ON [PRIMARY] TEXTIMAGE_ON [PRIMARY]
+GO

@@ -122,7 +122,7 @@ static class TSql
         return s;
     }
 
-    /// <summary>Drops dbo. prefixes and maps catalog views and functions to the stand-in's names.</summary>
+    /// <summary>Drops dbo. prefixes, maps catalog views and functions to the stand-in's names and string + to ||.</summary>
     public static List<Tok> Clean(List<Tok> t)
     {
         var r = new List<Tok>();
@@ -133,6 +133,7 @@ static class TSql
             if (x.K is 'w' or 'q' && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && dot) i++;
             else if ((x.Is("INFORMATION_SCHEMA") || x.Is("sys")) && dot) { r.Add(x with { K = 'q', T = x.T + "_" + t[i + 2].T.ToUpperInvariant() }); i += 2; }
             else if (x.K == 'v' && x.T == "@@identity") r.AddRange(L("SCOPE_IDENTITY()"));
+            else if (x.Op("+") && (r.Count > 0 && r[^1].K == 's' || i + 1 < t.Count && t[i + 1].K == 's')) r.Add(x with { T = "||" });   // + beside a string literal concatenates
             else if (x.K == 'w' && i + 1 < t.Count && t[i + 1].Op("(") && Funcs.TryGetValue(x.T, out var f)) r.Add(x with { T = f });
             else r.Add(x);
         }

@@ -45,6 +45,7 @@ namespace EvroLor.Utils.Data.BL
 				}
 
 			}
+			_cacheList = calendarEntryWithTypes;
 			return calendarEntryWithTypes;
 		}
 
