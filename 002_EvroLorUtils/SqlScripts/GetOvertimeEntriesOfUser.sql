@@ -8,7 +8,8 @@ SELECT ce.calendarEntryID, ce.userID, ce.entryStart, ce.entryEnd, ce.caption, ce
 FROM CalendarEntry ce
 	INNER JOIN CalendarEntryType ct ON ct.calendarEntryTypeID = ce.calendarEntryTypeID
 	INNER JOIN CalendarEntryChange cc ON cc.calendarEntryID = ce.calendarEntryID
-		AND cc.calendarEntryChangeID = (SELECT MAX(x.calendarEntryChangeID) FROM CalendarEntryChange x WHERE x.calendarEntryID = ce.calendarEntryID)
+		AND cc.calendarEntryChangeID = (SELECT TOP 1 x.calendarEntryChangeID FROM CalendarEntryChange x WHERE x.calendarEntryID = ce.calendarEntryID
+			ORDER BY x.changeDateTime DESC, x.calendarEntryChangeID DESC)
 WHERE cc.calendarEntryChangeTypeID NOT IN ('CANCELATION', 'DELETION')
 	AND ct.calendarEntryClassID IN ('OVERTIME_MADE', 'OVERTIME_TAKEN')
 	AND ce.entryStart <= @end AND ce.entryEnd >= @start

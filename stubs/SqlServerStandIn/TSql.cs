@@ -122,7 +122,8 @@ static class TSql
         return s;
     }
 
-    /// <summary>Drops dbo. prefixes, maps catalog views and functions to the stand-in's names and makes + beside a string literal ||.</summary>
+    /// <summary>Drops dbo. prefixes, maps catalog views and functions to the stand-in's names, makes + beside a string literal || and
+    /// writes datetime literals (yyyy-MM-dd[T ]hh:mm[:ss[.fff]]) as datetimes are stored.</summary>
     public static List<Tok> Clean(List<Tok> t)
     {
         var r = new List<Tok>();
@@ -135,10 +136,12 @@ static class TSql
             else if (x.K == 'v' && x.T == "@@identity") r.AddRange(L("SCOPE_IDENTITY()"));
             else if (x.Op("+") && (i > 0 && t[i - 1].K == 's' || i + 1 < t.Count && t[i + 1].K == 's')) r.Add(x with { T = "||" });
             else if (x.K == 'w' && i + 1 < t.Count && t[i + 1].Op("(") && Funcs.TryGetValue(x.T, out var f)) r.Add(x with { T = f });
+            else if (x.K == 's' && DateTimeLiteral.IsMatch(x.T)) r.Add(x with { T = (string)Executor.ToDb(DateTime.Parse(x.T, System.Globalization.CultureInfo.InvariantCulture)) });   // compares like a stored datetime
             else r.Add(x);
         }
         return r;
     }
+    static readonly System.Text.RegularExpressions.Regex DateTimeLiteral = new(@"^\d{4}-\d{2}-\d{2}[T ]\d{2}:\d{2}(:\d{2}(\.\d{1,3})?)?$");
     static readonly Dictionary<string, string> Funcs = new(StringComparer.OrdinalIgnoreCase) { ["ISNULL"] = "IFNULL", ["LEN"] = "LENGTH" };
 
     /// <summary>Turns SELECT [DISTINCT] TOP n / TOP (n) into LIMIT at the end of that SELECT.</summary>

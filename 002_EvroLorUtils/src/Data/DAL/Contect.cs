@@ -205,7 +205,7 @@ namespace EvroLor.Utils.Data.DAL
         public static string QueryGetLastEntryChange(ulong calendarEntryID)
         {
             return "SELECT TOP 1 calendarEntryChangeTypeID, changeDateTime FROM CalendarEntryChange " +
-                "WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC";
+                "WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC, calendarEntryChangeID DESC";
         }
 
         /// <summary>
@@ -216,7 +216,8 @@ namespace EvroLor.Utils.Data.DAL
             return "SELECT cec.calendarEntryID, cec.changerUserID, cec.changeDateTime, cec.calendarEntryChangeTypeID, cec.changeGuid " +
                 "FROM CalendarEntryChange cec INNER JOIN CalendarEntry ce ON ce.calendarEntryID = cec.calendarEntryID " +
                 "WHERE ce.entryStart <= " + SqlDate(end) + " AND ce.entryEnd >= " + SqlDate(start) +
-                " AND cec.changeDateTime = (SELECT MAX(c2.changeDateTime) FROM CalendarEntryChange c2 WHERE c2.calendarEntryID = cec.calendarEntryID)";
+                " AND cec.calendarEntryChangeID = (SELECT TOP 1 c2.calendarEntryChangeID FROM CalendarEntryChange c2 WHERE c2.calendarEntryID = cec.calendarEntryID" +
+                " ORDER BY c2.changeDateTime DESC, c2.calendarEntryChangeID DESC)";
         }
 
         /// <summary>
@@ -225,7 +226,7 @@ namespace EvroLor.Utils.Data.DAL
         public static string QueryCalendarEntryChangeCalendarEntryChangeType(UInt64 calendarEntryID)
         {
             return "SELECT TOP 1 calendarEntryID, changerUserID, changeDateTime, calendarEntryChangeTypeID, changeGuid " +
-                "FROM CalendarEntryChange WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC";
+                "FROM CalendarEntryChange WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC, calendarEntryChangeID DESC";
         }
 
         /// <summary>
