@@ -91,6 +91,54 @@ namespace EvroLor.Utils
         public string CalClass { get; set; }
 
         public TimeSpan? SollZeit { get; set; }
+
+        /// <summary>
+        /// Bezeichnung der Art (calendarEntryType)
+        /// </summary>
+        public string AbsName { get; set; }
+
+        public string ShortName { get; set; }
+
+        public int prioritaet { get; set; }
+
+        public bool IsAbsence { get; set; }
+
+        public bool IsStellvertreterAktiviert { get; set; }
+
+        public bool istVerfuegbar { get; set; }
+
+        public DeputyTypesOfActivation DeputyActivation { get; set; }
+
+        /// <summary>
+        /// Schrift- und Hintergrundfarbe als ARGB-Wert
+        /// </summary>
+        public int ForeColor { get; set; }
+
+        public int BackColor { get; set; }
+
+        /// <summary>
+        /// Tagesart (calendarEntryDayTypeID)
+        /// </summary>
+        public string DayTypeX { get; set; }
+
+        public decimal DayValue { get; set; }
+
+        public decimal HourValue { get; set; }
+
+        public bool SendEmail { get; set; }
+
+        public bool RequestMode { get; set; }
+
+        public bool ApprovalRequired { get; set; }
+
+        public bool IgnoreVisibleALTA { get; set; }
+
+        public int SortingNumber { get; set; }
+
+        /// <summary>
+        /// Status, den ein neuer Eintrag dieser Art bekommt (defaultStatus)
+        /// </summary>
+        public CalendarEntryChange DefaultStatus { get; set; }
     }
 
     /// <summary>
