@@ -65,6 +65,33 @@ namespace EvroLor.Utils
         public int GroupId { get; set; }
 
         /// <summary>
+        /// Angerechneter Wert des Eintrags in Tagen nach den geltenden Regeln (vom Aufrufer gesetzt)
+        /// </summary>
+        public decimal TotalChargeValueInDaysWithCurrentRules { get; set; }
+
+        /// <summary>
+        /// Tageszeit, die der Eintrag am angegebenen Tag belegt: "MORNING" am letzten Tag bei EndVormittag,
+        /// "AFTERNOON" am ersten Tag bei StartNachmittag, sonst "ALL_DAY".
+        /// </summary>
+        public string GetEntryDayTime(DateTime tag)
+        {
+            bool ersterTag = tag.Date == EntryStart.Date;
+            bool letzterTag = tag.Date == EntryEnd.Date;
+
+            if (letzterTag && EndVormittag && !(ersterTag && StartNachmittag))
+            {
+                return "MORNING";
+            }
+
+            if (ersterTag && StartNachmittag && !(letzterTag && EndVormittag))
+            {
+                return "AFTERNOON";
+            }
+
+            return "ALL_DAY";
+        }
+
+        /// <summary>
         /// Statusänderungen des Eintrags
         /// </summary>
         public List<CalendarEntryChange> ChangeEntries { get; } = new List<CalendarEntryChange>();
@@ -91,6 +118,54 @@ namespace EvroLor.Utils
         public string CalClass { get; set; }
 
         public TimeSpan? SollZeit { get; set; }
+
+        /// <summary>
+        /// Bezeichnung der Art (calendarEntryType)
+        /// </summary>
+        public string AbsName { get; set; }
+
+        public string ShortName { get; set; }
+
+        public int prioritaet { get; set; }
+
+        public bool IsAbsence { get; set; }
+
+        public bool IsStellvertreterAktiviert { get; set; }
+
+        public bool istVerfuegbar { get; set; }
+
+        public DeputyTypesOfActivation DeputyActivation { get; set; }
+
+        /// <summary>
+        /// Schrift- und Hintergrundfarbe als ARGB-Wert
+        /// </summary>
+        public int ForeColor { get; set; }
+
+        public int BackColor { get; set; }
+
+        /// <summary>
+        /// Tagesart (calendarEntryDayTypeID)
+        /// </summary>
+        public string DayTypeX { get; set; }
+
+        public decimal DayValue { get; set; }
+
+        public decimal HourValue { get; set; }
+
+        public bool SendEmail { get; set; }
+
+        public bool RequestMode { get; set; }
+
+        public bool ApprovalRequired { get; set; }
+
+        public bool IgnoreVisibleALTA { get; set; }
+
+        public int SortingNumber { get; set; }
+
+        /// <summary>
+        /// Status, den ein neuer Eintrag dieser Art bekommt (defaultStatus)
+        /// </summary>
+        public CalendarEntryChange DefaultStatus { get; set; }
     }
 
     /// <summary>
