@@ -30,6 +30,18 @@ namespace EvroLor.Tests
         }
 
         [Fact]
+        public void CalendarEntryChangedAfterTheTimeIsFoundOnce()
+        {
+            Contect.OpenCommand("INSERT INTO CalendarEntry (userID, entryStart, entryEnd, calendarEntryTypeID) VALUES (905, '2024-04-02', '2024-04-03', 1)");
+            long id = Convert.ToInt64(Scalar("SELECT MAX(calendarEntryID) FROM CalendarEntry WHERE userID = 905"));
+            Contect.OpenCommand("INSERT INTO CalendarEntryChange (calendarEntryID, changerUserID, changeDateTime, calendarEntryChangeTypeID) VALUES " +
+                "(" + id + ", 905, '2024-04-01 10:00:00.000', 'CREATE'), (" + id + ", 905, '2024-04-01 11:00:00.000', 'APPROVAL')");
+
+            Assert.Equal(new[] { (ulong)id }, SyncManager.GetCalendarEntryId_AfterTime(905, new DateTime(2024, 4, 1, 9, 0, 0)).ToArray());
+            Assert.Empty(SyncManager.GetCalendarEntryId_AfterTime(905, new DateTime(2024, 4, 1, 11, 0, 0)));
+        }
+
+        [Fact]
         public void ExistingStampIsUpdatedPerSubType()
         {
             SyncManager.UpdateSyncObject(SyncTypEnum.GlobalSettings, 1, 902);
