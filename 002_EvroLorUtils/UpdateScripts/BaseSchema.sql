@@ -359,7 +359,7 @@ CREATE TABLE [dbo].[User_Has_Property](
 	[value] [nvarchar](max) NOT NULL
 ) ON [PRIMARY] TEXTIMAGE_ON [PRIMARY]
 GO
--- Rechte (gleich wie im Block der Rechte aus ArbeitszeitUtil; Update2163/2164 ergänzen IB_ACCESS_PERMISSION, ZE_BILL_ACTIVITIES)
+-- Rechte (die Zuordnungen stehen im Block Arbeitszeit; Update2163/2164 ergänzen IB_ACCESS_PERMISSION, ZE_BILL_ACTIVITIES)
 CREATE TABLE [dbo].[Authorisation](
 	[authorisationID] [varchar](50) NOT NULL,
 	[authorisation] [nvarchar](256) NOT NULL,
