@@ -216,12 +216,15 @@ namespace EvroLor.Tests
             GlobalParameterManager.Save("WORKDAYSHADOW_GEFUELLTE_LETZTESDATUM", "2024-06-30");
             Assert.True(HistorischeArbeitszeitManager.IsShadowTabelleAktiviert(true) && HistorischeArbeitszeitManager.ShadowTabelleIsON(true));
             Assert.Equal(new DateTime(2024, 6, 30), HistorischeArbeitszeitManager.ShadowTabelleEndDate(true));
-            HistorischeArbeitszeitManager.ShadowTabelleStartDate(true);
+            Assert.Equal(new DateTime(2024, 6, 1), HistorischeArbeitszeitManager.ShadowTabelleStartDate(true));
 
             var days = HistorischeArbeitszeitManager.GetIsUserWorkDayInPeriod(user, new DateTime(2024, 5, 27), new DateTime(2024, 6, 4));
 
             // Mo-Fr vor dem Bereich nach Wochentag, Sa 01.06. und Mo 03.06. aus der Schattentabelle, So und Di ohne Zeile nach Wochentag
             Assert.Equal(new[] { true, false, false, false, false, true, false, false, false }, days.Values);
+            HistorischeArbeitszeitManager.WorkWithLocalCache = true;   // Schattentabelle aller Benutzer auf einmal (ErmittleWorkDayShadowDataForAll)
+            Assert.Equal(days.Values, HistorischeArbeitszeitManager.GetIsUserWorkDayInPeriod(user, new DateTime(2024, 5, 27), new DateTime(2024, 6, 4)).Values);
+            HistorischeArbeitszeitManager.WorkWithLocalCache = false;
             HistorischeArbeitszeitManager.RefreshHistorischeArbeitszeitCache(id, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30));
             Assert.Equal(new[] { 300, 0 }, HistorischeArbeitszeitManager.HistorischeArbeitszeitCache.Select(s => s.WorkTime));
 

@@ -29,6 +29,7 @@ namespace EvroLor.Tests
             Assert.True(Contect.ExistColumn("CalendarEntry", "isOverTimeCustom"));
             Assert.True(Contect.ExistColumn("TimeShadowUeberstunden", "needRecalculation"));
             Assert.True(Contect.ExistColumn("TimeTable", "isUnabgerechnetAm"));
+            Assert.True(Contect.ExistColumn("LogData", "version"));
             Assert.True(Contect.ExistColumn("Property", "mailTemplateID"));
             Assert.True(Contect.ExistColumn("ZuschlagSettings", "overTimeTaxFree"));
             Assert.True(Contect.ExistColumn("TimeUeberstundenProTag", "isVacationDay"));
