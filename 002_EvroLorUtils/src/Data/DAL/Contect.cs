@@ -200,12 +200,11 @@ namespace EvroLor.Utils.Data.DAL
         }
 
         /// <summary>
-        /// Abfrage der letzten Statusänderung eines Kalendereintrags
+        /// Abfrage der letzten Statusänderung eines Kalendereintrags (dieselbe wie <see cref="QueryCalendarEntryChangeCalendarEntryChangeType(UInt64)"/>)
         /// </summary>
         public static string QueryGetLastEntryChange(ulong calendarEntryID)
         {
-            return "SELECT TOP 1 calendarEntryChangeTypeID, changeDateTime FROM CalendarEntryChange " +
-                "WHERE calendarEntryID = " + calendarEntryID + " ORDER BY changeDateTime DESC, calendarEntryChangeID DESC";
+            return QueryCalendarEntryChangeCalendarEntryChangeType(calendarEntryID);
         }
 
         /// <summary>
