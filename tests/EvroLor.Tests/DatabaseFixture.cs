@@ -60,6 +60,14 @@ namespace EvroLor.Tests
             return failed;
         }
 
+        /// <summary>
+        /// Erster Wert der ersten Zeile einer Abfrage
+        /// </summary>
+        public static object Scalar(string sql)
+        {
+            return Contect.OpenCommand(sql).Rows[0][0];
+        }
+
         public void Dispose()
         {
             standIn.StandardInput.Close();

@@ -13,11 +13,6 @@ namespace EvroLor.Tests
     [Collection("Database")]
     public class DatabaseUpdateTests
     {
-        private static object Value(string sql)
-        {
-            return Contect.OpenCommand(sql).Rows[0][0];
-        }
-
         [Fact]
         public void UpdatesLeaveTheirTablesColumnsRowsAndProcedures()
         {
@@ -38,8 +33,8 @@ namespace EvroLor.Tests
             Assert.True(Contect.ExistStoredProcedure("GetCalendarEntryTypesV4"));
             Assert.True(Contect.ExistRow("CalendarEntryClass", "calendarEntryClassID", "ZUSCHLAGE_FREE_CONV"));
             Assert.True(Contect.ExistRow("Authorisation", "authorisationID", "ZE_BILL_ACTIVITIES"));
-            Assert.Equal("Re", Value("SELECT shortName FROM CalendarEntryType WHERE calendarEntryClassID = 'ZE_REDUZIERUNG'"));
-            Assert.Equal("APPROVAL", Value("SELECT defaultStatus FROM CalendarEntryType WHERE calendarEntryClassID = 'STAND_BY'"));
+            Assert.Equal("Re", DatabaseFixture.Scalar("SELECT shortName FROM CalendarEntryType WHERE calendarEntryClassID = 'ZE_REDUZIERUNG'"));
+            Assert.Equal("APPROVAL", DatabaseFixture.Scalar("SELECT defaultStatus FROM CalendarEntryType WHERE calendarEntryClassID = 'STAND_BY'"));
 
             // die Prozeduren der Kalendereintragsarten laufen auf den ergänzten Spalten
             var types = Contect.OpenCommand("EXEC GetCalendarEntryTypesV4 'de'");

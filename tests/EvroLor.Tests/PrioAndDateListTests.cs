@@ -14,7 +14,7 @@ namespace EvroLor.Tests
     {
         private static int Id(string insertWithOutput)
         {
-            return Convert.ToInt32(Contect.OpenCommand(insertWithOutput).Rows[0][0]);
+            return Convert.ToInt32(DatabaseFixture.Scalar(insertWithOutput));
         }
 
         private static int NewType(string name, string collision, string nameDe = null)

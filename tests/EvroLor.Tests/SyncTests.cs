@@ -12,11 +12,6 @@ namespace EvroLor.Tests
     [Collection("Database")]
     public class SyncTests
     {
-        private static object Scalar(string sql)
-        {
-            return Contect.OpenCommand(sql).Rows[0][0];
-        }
-
         [Fact]
         public void ChangeStampsAreWrittenAndReadBack()
         {
@@ -33,7 +28,7 @@ namespace EvroLor.Tests
         public void CalendarEntryChangedAfterTheTimeIsFoundOnce()
         {
             Contect.OpenCommand("INSERT INTO CalendarEntry (userID, entryStart, entryEnd, calendarEntryTypeID) VALUES (905, '2024-04-02', '2024-04-03', 1)");
-            long id = Convert.ToInt64(Scalar("SELECT MAX(calendarEntryID) FROM CalendarEntry WHERE userID = 905"));
+            long id = Convert.ToInt64(DatabaseFixture.Scalar("SELECT MAX(calendarEntryID) FROM CalendarEntry WHERE userID = 905"));
             Contect.OpenCommand("INSERT INTO CalendarEntryChange (calendarEntryID, changerUserID, changeDateTime, calendarEntryChangeTypeID) VALUES " +
                 "(" + id + ", 905, '2024-04-01 10:00:00.000', 'CREATE'), (" + id + ", 905, '2024-04-01 11:00:00.000', 'APPROVAL')");
 
@@ -46,11 +41,11 @@ namespace EvroLor.Tests
         {
             SyncManager.UpdateSyncObject(SyncTypEnum.GlobalSettings, 1, 902);
             SyncManager.UpdateSyncObject(SyncTypEnum.GlobalSettings, 2, 902);
-            var first = (DateTime)Scalar("SELECT MAX(timeStamp) FROM SyncTimeStamps WHERE userId = 902 AND subTyp = 1");
+            var first = (DateTime)DatabaseFixture.Scalar("SELECT MAX(timeStamp) FROM SyncTimeStamps WHERE userId = 902 AND subTyp = 1");
             System.Threading.Thread.Sleep(20);
             SyncManager.UpdateSyncObject(SyncTypEnum.GlobalSettings, 1, 902, 8);
 
-            Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM SyncTimeStamps WHERE userId = 902")));
+            Assert.Equal(2L, Convert.ToInt64(DatabaseFixture.Scalar("SELECT COUNT(*) FROM SyncTimeStamps WHERE userId = 902")));
             var row = Contect.OpenCommand("SELECT timeStamp, geaendertUserID FROM SyncTimeStamps WHERE userId = 902 AND subTyp = 1").Rows[0];
             Assert.True((DateTime)row[0] > first);
             Assert.Equal(8L, Convert.ToInt64(row[1]));
@@ -121,8 +116,8 @@ namespace EvroLor.Tests
         {
             Contect.OpenCommand("INSERT INTO [User] (surname, firstname) VALUES ('Attribut', 'Test')");
             Contect.OpenCommand("INSERT INTO UserAttribute (userAttributeName, locked) VALUES ('SyncTestFarbe', 0)");
-            ulong user = Convert.ToUInt64(Scalar("SELECT MAX(userID) FROM [User] WHERE surname = 'Attribut'"));
-            int attr = Convert.ToInt32(Scalar("SELECT userAttributeID FROM UserAttribute WHERE userAttributeName = 'SyncTestFarbe'"));
+            ulong user = Convert.ToUInt64(DatabaseFixture.Scalar("SELECT MAX(userID) FROM [User] WHERE surname = 'Attribut'"));
+            int attr = Convert.ToInt32(DatabaseFixture.Scalar("SELECT userAttributeID FROM UserAttribute WHERE userAttributeName = 'SyncTestFarbe'"));
             Contect.OpenCommand("INSERT INTO UserAttributeTranslation VALUES (" + attr + ", 'de', 'Farbe')");
             Contect.OpenCommand("INSERT INTO UserAttributePredefinedValue (userAttributeID, predefinedValue) VALUES (" + attr + ", 'red')");
             Contect.OpenCommand("INSERT INTO UserAttributePredefinedValueTranslation SELECT userAttributePredefinedValueID, 'de', 'rot' " +
