@@ -28,7 +28,10 @@ namespace EvroLor.Utils
 
         public DateTime EntryEnd { get; set; }
 
-        public string Caption { get; set; }
+        /// <summary>
+        /// Titel; ohne Titel "" (die Aufrufer im DB-Update setzen ihn nicht, SetCalendarEntry bindet ihn)
+        /// </summary>
+        public string Caption { get; set; } = "";
 
         public string Comment { get; set; }
 

@@ -62,8 +62,9 @@ sealed class Executor : IDisposable
     public void Dispose() { lock (this) db.Dispose(); }
 
     /// <summary>Runs a SQL batch (proc == null; with the parameters of sp_executesql and their declaration)
-    /// or a procedure call, and writes the whole response to <paramref name="w"/>.</summary>
-    public void Batch(Session s, TdsWriter w, string sql, string decl, List<(string Name, object Value)> pars, string proc)
+    /// or a procedure call, and writes the whole response to <paramref name="w"/>.
+    /// <paramref name="missing"/>: a parameter of sp_executesql sent without a value (error 8178).</summary>
+    public void Batch(Session s, TdsWriter w, string sql, string decl, List<(string Name, object Value)> pars, string proc, string missing = null)
     {
         lock (this)
         {
@@ -73,6 +74,11 @@ sealed class Executor : IDisposable
             try
             {
                 var c = new Ctx(w, [], rpc);
+                if (missing != null)
+                {   // SQL Server quotes the first 64 characters of "(declaration)statement"
+                    string q = $"({decl}){sql}";
+                    throw new SqlError(8178, $"The parameterized query '{q[..Math.Min(64, q.Length)]}' expects the parameter '{missing}', which was not supplied.");
+                }
                 if (proc != null) Call(proc, pars, c);
                 else
                 {

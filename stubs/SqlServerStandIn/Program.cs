@@ -115,18 +115,19 @@ sealed class TdsSession(TcpClient client, Executor exec)
         string proc = n == 0xFFFF ? (r.U16() == 10 ? "sp_executesql" : "?") : r.Ucs(n);
         r.U16();   // option flags
         var pars = new List<(string Name, object Value)>();
+        string missing = null;   // first parameter sent with status 0x02 (default value), i.e. not supplied
         try
         {
             while (r.More && r.Peek is not (0x80 or 0xFF or 0xFE))
             {
                 string name = r.Ucs(r.U8());
-                r.U8();   // status flags
+                if ((r.U8() & 0x02) != 0) missing ??= name;   // status flags
                 pars.Add((name, r.Value()));
             }
         }
         catch (NotSupportedException e) { w.Error(50000, e.Message); w.Done(2, 0, 0, 0xFE); return; }
         if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-            exec.Batch(session, w, (string)pars[0].Value, pars.Count > 1 ? (string)pars[1].Value : null, pars.Skip(2).ToList(), null);
+            exec.Batch(session, w, (string)pars[0].Value, pars.Count > 1 ? (string)pars[1].Value : null, pars.Skip(2).ToList(), null, missing);
         else exec.Batch(session, w, null, null, pars.Select(p => (p.Name.Length > 0 ? p.Name : null, p.Value)).ToList(), proc);
     }
 

@@ -55,21 +55,28 @@ namespace EvroLor.Tests
         [Fact]
         public void Update2161MovesPayoutEntryIntoCalendarEntry()
         {
+            // ein genehmigter (2) und ein beantragter (1) Auszahlungseintrag; Caption setzt MigrationAuszahlung nicht
             Contect.OpenCommand("INSERT INTO TimeUeberstundenEintraege (userID, art, stunden, datum, status, geloescht) " +
-                "VALUES (9161, 2, " + TimeSpan.FromMinutes(90).Ticks + ", '2024-03-15 10:00', 2, 0)");
+                "VALUES (9161, 2, " + TimeSpan.FromMinutes(90).Ticks + ", '2024-03-15 10:00', 2, 0), " +
+                "(9162, 2, " + TimeSpan.FromMinutes(30).Ticks + ", '2024-03-18 10:00', 1, 0)");
 
             Assert.True(Version1300.Update2161());
 
-            var row = Contect.OpenCommand("SELECT calendarEntryId, status FROM TimeUeberstundenEintraege WHERE userID = 9161").Rows[0];
-            Assert.Equal(99, Convert.ToInt32(row["status"]));
-            long id = Convert.ToInt64(row["calendarEntryId"]);
-            var entry = Contect.OpenCommand("SELECT e.userID, e.overTimeMinutes, e.entryStart, t.calendarEntryClassID FROM CalendarEntry e " +
-                "INNER JOIN CalendarEntryType t ON t.calendarEntryTypeID = e.calendarEntryTypeID WHERE e.calendarEntryID = " + id).Rows[0];
-            Assert.Equal(9161L, Convert.ToInt64(entry["userID"]));
-            Assert.Equal(90, Convert.ToInt32(entry["overTimeMinutes"]));
-            Assert.Equal(new DateTime(2024, 3, 15), entry["entryStart"]);
-            Assert.Equal("ZE_MOD_AUSZAHLUNG", entry["calendarEntryClassID"]);
-            Assert.Equal("APPROVAL", Version1300.GetStatusOfCalendarEntry((ulong)id));
+            foreach (var (userID, minutes, day, status) in new[] { (9161L, 90, 15, "APPROVAL"), (9162L, 30, 18, "APPLICATION") })
+            {
+                var row = Contect.OpenCommand("SELECT calendarEntryId, status FROM TimeUeberstundenEintraege WHERE userID = " + userID).Rows[0];
+                Assert.Equal(99, Convert.ToInt32(row["status"]));
+                long id = Convert.ToInt64(row["calendarEntryId"]);
+                var entry = Contect.OpenCommand("SELECT e.userID, e.overTimeMinutes, e.entryStart, t.calendarEntryClassID FROM CalendarEntry e " +
+                    "INNER JOIN CalendarEntryType t ON t.calendarEntryTypeID = e.calendarEntryTypeID WHERE e.calendarEntryID = " + id).Rows[0];
+                Assert.Equal(userID, Convert.ToInt64(entry["userID"]));
+                Assert.Equal(minutes, Convert.ToInt32(entry["overTimeMinutes"]));
+                Assert.Equal(new DateTime(2024, 3, day), entry["entryStart"]);
+                Assert.Equal("ZE_MOD_AUSZAHLUNG", entry["calendarEntryClassID"]);
+                var changes = Contect.OpenCommand("SELECT calendarEntryChangeTypeID FROM CalendarEntryChange WHERE calendarEntryID = " + id + " ORDER BY calendarEntryChangeID");
+                Assert.Equal(new[] { "CREATE", status }, changes.Rows.Cast<DataRow>().Select(r => (string)r[0]));
+                Assert.Equal(status, Version1300.GetStatusOfCalendarEntry((ulong)id));
+            }
         }
 
         [Fact]
