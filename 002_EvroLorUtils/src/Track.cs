@@ -288,7 +288,8 @@ namespace EvroLor.Utils
 
             static public void Refresh()
             {
-                GlobalParameterManager.Refresh();
+                Data.BL.CalendarEntryChangeWithEntryChangeTypeManager manager = new CalendarEntryChangeWithEntryChangeTypeManager();
+                manager.Refresh();
             }
         }
 

@@ -131,6 +131,10 @@ namespace EvroLor.Tests
             Buchen(e, "APPROVAL");
             Assert.True(CalendarEntryChangeWithEntryChangeTypeManagerStatic.UpdateList(e.ID, "APPROVAL"));
             Assert.Equal("APPROVAL", manager.GetSubList(e.ID, Tag, Tag, false).Single().calendarEntryChangeTypeID);
+            // nach einer Änderung nur in der Datenbank liest das statische Refresh den Typ neu
+            Buchen(e, "DISAPPROVAL");
+            CalendarEntryChangeWithEntryChangeTypeManagerStatic.Refresh();
+            Assert.Equal("DISAPPROVAL", manager.GetSubList(e.ID, Tag, Tag, false).Single().calendarEntryChangeTypeID);
             CalendarEntryChangeWithEntryChangeTypeManagerStatic.UpdateList(e.ID, "CANCELATION");
             Assert.Empty(manager.GetSubList(e.ID, Tag, Tag, false));
         }

@@ -128,6 +128,8 @@ namespace EvroLor.Tests
 
             Assert.True(UserAttributeManagerStatic.Save(user, attr, "blue"));
             Assert.Equal("blue", UserAttributeManagerStatic.GetSubList(user, false).Single(a => a.userAttributeID == attr).value);
+            Assert.True(UserAttributeManagerStatic.Save(user, attr, null));
+            Assert.Equal("", UserAttributeManagerStatic.GetSubList(user, false).Single(a => a.userAttributeID == attr).value);
             Assert.True(UserAttributeManagerStatic.Save(user, "SyncTestFarbe", "red"));
             Assert.False(UserAttributeManagerStatic.Save(user, "GibtEsNicht", "x"));
 

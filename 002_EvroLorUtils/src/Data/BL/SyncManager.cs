@@ -730,7 +730,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 Contect.OpenCommand(string.Format("EXEC SetUserAttribute {0}, {1} , '{2}', '{3}'", Contect.Language, userId, attributeID, (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeID).value = value.Replace("'", "''");
+                _UAManager.GetItem(userId, attributeID).value = (value ?? "").Replace("'", "''");
 
                 return true;
             }
@@ -748,7 +748,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 Contect.OpenCommand(string.Format("EXEC [SetUserAttributeByName]  {0} , '{1}', '{2}'", userId, (attributeName ?? "").Replace("'", "''"), (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeName).value = value.Replace("'", "''");
+                _UAManager.GetItem(userId, attributeName).value = (value ?? "").Replace("'", "''");
 
                 return true;
             }
