@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using EvroLor.Common.Core;
 using EvroLor.Common.CrossApplicationSettings;
 using Xunit;
@@ -25,6 +27,27 @@ namespace EvroLor.Tests
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void SavingInTheDefaultLocationCreatesItsFolder()
+        {
+            string config = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            try
+            {
+                SavedConnections.SaveConnectionInDefaultLocation(new DBConnection { Name = "Neu", ConnectionString = CONN });
+
+                Assert.StartsWith(config, SavedConnections.ConnectionStringLocation.FullName);
+                Assert.Equal(CONN, SavedConnections.Connections.Single(c => c.Name == "Neu").ConnectionString);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before);
+                if (Directory.Exists(config))
+                    Directory.Delete(config, true);
             }
         }
 

@@ -77,7 +77,7 @@ namespace EvroLor.Common
 
         void GetServerVersion()
         {
-            XmlTextReader xmlReader;
+            XmlTextReader xmlReader = null;
             try
             {
                 xmlReader = new XmlTextReader(updatefile);
@@ -111,6 +111,11 @@ namespace EvroLor.Common
             }
             catch (Exception)
             { }
+            finally
+            {
+                if (xmlReader != null)
+                    xmlReader.Close();
+            }
         }
 
         public bool CompareVersions()

@@ -56,7 +56,7 @@ namespace Evrolor.Common.Converters
 					break;
 			}
 
-            if(!DateTime.TryParse(dateString, out date))
+            if(!DateTime.TryParse(dateString, culture, DateTimeStyles.None, out date))
             {
                 return null;
             }

@@ -10,9 +10,8 @@ namespace EvroLor.Common.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             double d = (double) value;
-            double frac = d - Math.Truncate(d);
-            int iMulti = System.Convert.ToInt32(Math.Round(60.0 * frac));
-            return Math.Truncate(d).ToString() + ":" + iMulti.ToString("00");            
+            int iMulti = System.Convert.ToInt32(Math.Round(60.0 * Math.Abs(d)));
+            return (d < 0 ? "-" : "") + (iMulti / 60).ToString() + ":" + (iMulti % 60).ToString("00");            
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -9,7 +9,9 @@ namespace EvroLor.Common.Core
     [Serializable]
     public class DirektLoginAkkreditiv
     {
+        [DataMember]
         public ulong ID { get; set; }
+        [DataMember]
         public string Passwort { get; set; }
     }
 }

@@ -79,6 +79,7 @@ namespace EvroLor.Common.CrossApplicationSettings
 
         public static void SaveConnectionInDefaultLocation(DBConnection conn)
         {
+            ConnectionStringLocation.Create();
             SaveConnection(conn, Path.Combine(ConnectionStringLocation.FullName, conn.Name + ".xml"));
         }
 
@@ -105,7 +106,7 @@ namespace EvroLor.Common.CrossApplicationSettings
                 elem7.InnerText = cryptor.Encrypt(conn.ConnectionString);
                 root.AppendChild(elem7);
             }
-            catch { Console.WriteLine("ERROR: saving ConnectionString"); }
+            catch { Console.WriteLine("ERROR: saving ConnectionString"); throw; }
             doc.Save(path);
         }        
         #endregion
