@@ -95,6 +95,8 @@ namespace EvroLor.Utils
 			catch (Exception e)
 			{
 				AppLogManager.Error(e, LogAppModul.Null);
+
+				throw new SystemException("FehlerDb-ErmittleGruppenkontexte", e);
 			}
 			finally
 			{
@@ -370,7 +372,7 @@ namespace EvroLor.Utils
 						user.Attributes.AddRange(GetUserAttributes(user, true, connectionString));
 						user.Attributes.AddRange(GetUserAttributes(user, false, connectionString));
 
-						if (GetNTSID)
+						if (GetNTSID && reader["ntsid"] != System.DBNull.Value)
 						{
 							Cryptor c = new Cryptor();
 							string tmp = (string)reader["ntsid"];
@@ -439,6 +441,8 @@ namespace EvroLor.Utils
 			catch (Exception e)
 			{
 				AppLogManager.Error(e, LogAppModul.Null);
+
+				throw new SystemException("FehlerDb-GetUser", e);
 			}
 			finally
 			{
@@ -1468,7 +1472,7 @@ namespace EvroLor.Utils
 
 						wDefinition.Prozentual = (double)reader["prozentual"];
 						wDefinition.AbzugProzent = (int)reader["abzugProzent"];
-						wDefinition.WeekDay = wday;
+						wDefinition.WeekDay = (WorkWeekDay)(byte)reader["weekDayID"];
 
 						definitionen.Add(wDefinition);
 					}

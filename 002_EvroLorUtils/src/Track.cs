@@ -93,11 +93,11 @@ namespace EvroLor.Utils
 
             while (result.Length > 3990)
             {//Track stack zu gross - kürzen
-                while (result.Substring(result.Length - 1, 1) != ";")
+                while (result.Length > 0 && result.Substring(result.Length - 1, 1) != ";")
                 {
                     result = result.Substring(0, result.Length - 1);
                 }
-                result = result.Substring(0, result.Length - 1);
+                result = result.Substring(0, Math.Max(result.Length - 1, 0));
                 cuts = true;
             }
             if (cuts) result += "...";
@@ -173,7 +173,7 @@ namespace EvroLor.Utils
                         AppLogManager.Save(err.ErrorCode, err.Message, err.StackTrace, err.InnerException);
                         // Display error message
                         Console.WriteLine("GlobalParameterManager.GetList", err.Message);
-                        System.Diagnostics.Debugger.Break();
+                        if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
                     }
                 }
                 return _cacheList;
@@ -229,7 +229,8 @@ namespace EvroLor.Utils
                     AppLogManager.Save(err.ErrorCode, err.Message, err.StackTrace, err.InnerException);
                     // Display error message
                     Console.WriteLine("GlobalParameterManager.GetList", err.Message);
-                    System.Diagnostics.Debugger.Break();
+                    if (System.Diagnostics.Debugger.IsAttached) System.Diagnostics.Debugger.Break();
+                    result = null;
                 }
 
                 return result;
@@ -244,7 +245,7 @@ namespace EvroLor.Utils
 
             public void Remove(UInt64 calenderEntryID)
             {
-                int index = _cacheList.FindIndex(x => x.calendarEntryID == calenderEntryID);
+                int index = _cacheList != null ? _cacheList.FindIndex(x => x.calendarEntryID == calenderEntryID) : -1;
                 if (index != -1)
                 {
                     _cacheList.RemoveAt(index);

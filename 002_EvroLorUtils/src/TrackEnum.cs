@@ -103,7 +103,7 @@ using System;
             FormEntryProperties_btnRestore_Click = 7015,
             FormEntryProperties_ReassignDeputy = 7016,
             FormEntryProperties_btnDelete_Click = 7017,
-            FormEntryProperties_btnRecalculate_Click = 7017,
+            FormEntryProperties_btnRecalculate_Click = 7022,
 			timeLineMain_CancelEntry = 7018,
 			timeLineMain_SendApplication = 7019,
 			timeLineMain_CancelSeries = 7020,

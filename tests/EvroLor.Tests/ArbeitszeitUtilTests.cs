@@ -79,6 +79,7 @@ namespace EvroLor.Tests
             Assert.Equal("42", attribute.PossibleValues.Single().Value);
             Assert.Equal("Lang", ArbeitszeitUtil.GetMitarbeiter(id, cs).SurName);
             Assert.Equal("Administrator", ArbeitszeitUtil.GetUser(999999, cs).FirstName);
+            Assert.Throws<SystemException>(() => ArbeitszeitUtil.GetUser(id, DatabaseFixture.UnreachableConnectionString()));
         }
 
         [Fact]
@@ -166,6 +167,12 @@ namespace EvroLor.Tests
             Assert.True(ArbeitszeitUtil.HistArbeitszeitBereitsAktiviert(user, cs));
             Assert.False(ArbeitszeitUtil.HistArbeitszeitBereitsAktiviert(user + 1000, cs));
             Assert.Equal(6, ArbeitszeitUtil.ErmittleArbeitszeitDefinitionenFuerMitarbeiterAbDatum(user, new DateTime(2021, 1, 1), cs).Single().WorkTime);
+            ulong zweiTage = NewUser("Zwei Tage");
+            var dienstag = Definition(zweiTage, 2023, 1, 3, 4);
+            dienstag.WeekDay = WorkWeekDay.TUESDAY;
+            ArbeitszeitUtil.PartWorkDaysErstellen(Definition(zweiTage, 2023, 1, 2, 6), cs, 1);
+            ArbeitszeitUtil.PartWorkDaysErstellen(dienstag, cs, 1);
+            Assert.Equal(new[] { WorkWeekDay.TUESDAY, WorkWeekDay.MONDAY }, ArbeitszeitUtil.ErmittleArbeitszeitDefinitionenFuerMitarbeiterAbDatum(zweiTage, new DateTime(2021, 1, 4), cs).Select(d => d.WeekDay).ToArray());
             Assert.Equal(2, ArbeitszeitUtil.ErmittleArbeitszeitDefinitionFuerTagUndMitarbeiter(user, WorkWeekDay.MONDAY, cs, true).Count);
             Assert.Equal(6, ArbeitszeitUtil.ErmittleDefinitionMitAktuellenGueltigkeit(user, WorkWeekDay.MONDAY, cs).WorkTime);
             var week = ArbeitszeitUtil.ErmittleWorkDayKistMitAktuellenGueltigkeit(user, cs);
@@ -222,6 +229,8 @@ namespace EvroLor.Tests
 
             // Mo-Fr vor dem Bereich nach Wochentag, Sa 01.06. und Mo 03.06. aus der Schattentabelle, So und Di ohne Zeile nach Wochentag
             Assert.Equal(new[] { true, false, false, false, false, true, false, false, false }, days.Values);
+            // der letzte Tag des Zeitraums kommt ebenfalls aus der Schattentabelle (Mo 03.06. ohne Arbeitszeit)
+            Assert.False(HistorischeArbeitszeitManager.GetIsUserWorkDayInPeriod(user, new DateTime(2024, 6, 1), new DateTime(2024, 6, 3))[new DateTime(2024, 6, 3)]);
             HistorischeArbeitszeitManager.WorkWithLocalCache = true;   // Schattentabelle aller Benutzer auf einmal (ErmittleWorkDayShadowDataForAll)
             Assert.Equal(days.Values, HistorischeArbeitszeitManager.GetIsUserWorkDayInPeriod(user, new DateTime(2024, 5, 27), new DateTime(2024, 6, 4)).Values);
             HistorischeArbeitszeitManager.WorkWithLocalCache = false;

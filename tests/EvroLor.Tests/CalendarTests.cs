@@ -105,6 +105,8 @@ namespace EvroLor.Tests
             StoredProceduresManager.CancelCalendarEntry(8301, Buchen(Eintrag(8301, art), "CREATE").ID);
             foreach (string status in new[] { "DISAPPROVAL", "DEPUTYDISAPPROVAL", "DELETION" })
                 Buchen(Buchen(Eintrag(8301, art), "CREATE"), status);
+            // ein Eintrag ohne Änderungszeilen zählt nicht als aktiv
+            Contect.OpenCommand("DELETE FROM CalendarEntryChange WHERE calendarEntryID = " + Buchen(Eintrag(8301, art), "CREATE").ID);
 
             var active = new CalendarEntryWithTypeManager().GetListActive(8301, Tag, Tag);
             Assert.Equal(new[] { aktiv.ID }, active.Select(x => x.calendarEntryID));
@@ -112,7 +114,7 @@ namespace EvroLor.Tests
             Assert.Equal("CREATE", active[0].calendarEntryChangeTypeID);
             Assert.Same(active, new CalendarEntryWithTypeManager().GetListFromCache());
 
-            Assert.Equal(5, CalendarEntryWithTypeManagerStatic.GetCalEntryList(8301, Tag.AddDays(1), Tag.AddDays(1)).Count);
+            Assert.Equal(6, CalendarEntryWithTypeManagerStatic.GetCalEntryList(8301, Tag.AddDays(1), Tag.AddDays(1)).Count);
             var list = CalendarEntryWithTypeManagerStatic.GetList(8301, Tag, Tag);
             Assert.Equal(new[] { aktiv.ID }, list.Select(x => x.ID));
             Assert.Equal("CREATE", list[0].ChangeEntries.Single().ChangeID);
@@ -137,6 +139,19 @@ namespace EvroLor.Tests
             Assert.Equal("DISAPPROVAL", manager.GetSubList(e.ID, Tag, Tag, false).Single().calendarEntryChangeTypeID);
             CalendarEntryChangeWithEntryChangeTypeManagerStatic.UpdateList(e.ID, "CANCELATION");
             Assert.Empty(manager.GetSubList(e.ID, Tag, Tag, false));
+            // nach Refresh ist der Cache leer: Stornieren und ein Lesefehler brechen nicht ab
+            CalendarEntryChangeWithEntryChangeTypeManagerStatic.Refresh();
+            Assert.True(CalendarEntryChangeWithEntryChangeTypeManagerStatic.UpdateList(e.ID, "CANCELATION"));
+            string connectionString = Contect.ConnectionString;
+            Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
+            try
+            {
+                Assert.Null(manager.ChangeListItemFromDb(e.ID));
+            }
+            finally
+            {
+                Contect.ConnectionString = connectionString;
+            }
         }
 
         [Fact]
@@ -144,7 +159,7 @@ namespace EvroLor.Tests
         {
             var msg = new UserMessage
             {
-                FromUser = new AbsenceUser(8501, "", ""), ToUser = new AbsenceUser(8502, "", ""), Subject = "Urlaub", Body = "Bitte genehmigen",
+                FromUser = new AbsenceUser(8501, "", ""), ToUser = new AbsenceUser(8502, "", ""), Subject = "Urlaub", Body = "Bitte O'Briens Urlaub genehmigen",
                 CalEntry = new CalendarEntry { ID = 77 }, ShowActionLinks = true
             };
             StoredProceduresManager.SetUserMailMessage(ref msg);
@@ -153,7 +168,7 @@ namespace EvroLor.Tests
             Assert.Equal(DateTime.Today, msg.MsgDate.Date);
             var row = Contect.OpenCommand("SELECT * FROM [Message] WHERE messageID = " + msg.ID).Rows[0];
             Assert.Equal(8502L, row["toUserID"]);
-            Assert.Equal("Bitte genehmigen", row["msgBody"]);
+            Assert.Equal("Bitte O'Briens Urlaub genehmigen", row["msgBody"]);
             Assert.Equal(77L, row["calendarEntryID"]);
             Assert.True((bool)row["showActionLinks"]);
         }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using EvroLor.Utils.Data.DAL;
 using EvroLor.Utils.Data.DBUpdate;
 using Xunit;
@@ -66,6 +68,18 @@ namespace EvroLor.Tests
         public static object Scalar(string sql)
         {
             return Contect.OpenCommand(sql).Rows[0][0];
+        }
+
+        /// <summary>
+        /// Verbindung zu einem Port, an dem niemand lauscht: jeder Zugriff scheitert mit einer SqlException
+        /// </summary>
+        public static string UnreachableConnectionString()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "Data Source=127.0.0.1," + port + ";User ID=x;Password=x;Connect Timeout=3";
         }
 
         public void Dispose()

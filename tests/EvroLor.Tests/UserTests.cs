@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
 using EvroLor.Utils;
 using EvroLor.Utils.Data.BL;
@@ -69,6 +70,18 @@ namespace EvroLor.Tests
         public void DepartmentIsInsertedThenChangedAndListed()
         {
             Contect.OpenCommand("INSERT INTO OrganisationalUnit (organisationalUnitID, organisationalUnitName) VALUES (81, 'Lager'), (82, 'Versand')");
+            string connectionString = Contect.ConnectionString;
+            Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
+            try
+            {
+                Assert.ThrowsAny<SqlException>(() => AbteilungsManagerStatic.GetList(true));
+            }
+            finally
+            {
+                Contect.ConnectionString = connectionString;
+            }
+            // nach dem gescheiterten Laden lädt der nächste Aufruf neu
+            Assert.Contains(AbteilungsManagerStatic.GetList(), x => x.organisationalUnitID == 81);
             ulong id = NewUser("Abteiler");
             var lager = new AbteilungEx { organisationalUnitID = 81 };
             var versand = AbteilungsManagerStatic.GetList(true).Single(x => x.organisationalUnitID == 82);

@@ -41,6 +41,7 @@ namespace EvroLor.Utils.Data.BL
                 catch (Exception ex)
                 {
                     Console.WriteLine("GlobalParameterManager.GetList", ex.Message);
+                    _cacheList = null;
                     throw;
                 }
             }

@@ -82,7 +82,7 @@ namespace EvroLor.Utils.Data.BL
 			foreach (var calendarEntry in list)
 			{
 				var entryChange = GetLastEntryChange(calendarEntry.ID);
-				if (entryChange.ChangeID != "CANCELATION" &&
+				if (entryChange != null && entryChange.ChangeID != "CANCELATION" &&
 					entryChange.ChangeID != "DISAPPROVAL" &&
 					entryChange.ChangeID != "DEPUTYDISAPPROVAL" &&
 					entryChange.ChangeID != "DELETION")

@@ -129,7 +129,7 @@ namespace EvroLor.Utils.Data.BL
 
         public static List<WorkDayShadow> ErmittleWorkDayShadowDataForAll(DateTime startDate, DateTime endDate)
         {
-            string dbCom = "SELECT * FROM WorkDaysShadowNew WHERE datum >= @STARTDATE AND datum < @ENDDATE";
+            string dbCom = "SELECT * FROM WorkDaysShadowNew WHERE datum >= @STARTDATE AND datum <= @ENDDATE";
             List<WorkDayShadow> data = null;
 
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
@@ -169,6 +169,7 @@ namespace EvroLor.Utils.Data.BL
             catch (Exception ex)
             {
                 AppLogManager.Error(ex, LogAppModul.Null);
+                data = null;
             }
             finally
             {
@@ -180,7 +181,7 @@ namespace EvroLor.Utils.Data.BL
 
         public static List<WorkDayShadow> ErmittleWorkDayShadowData(ulong userId, DateTime startDate, DateTime endDate)
         {
-            string dbCom = "SELECT * FROM WorkDaysShadowNew WHERE userID = @USERID AND datum >= @STARTDATE AND datum < @ENDDATE";
+            string dbCom = "SELECT * FROM WorkDaysShadowNew WHERE userID = @USERID AND datum >= @STARTDATE AND datum <= @ENDDATE";
             List<WorkDayShadow> data = null;
 
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();

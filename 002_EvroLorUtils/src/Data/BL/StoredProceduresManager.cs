@@ -1061,8 +1061,8 @@ namespace EvroLor.Utils.Data.BL
                 cmd.Parameters.Add("@fromUserID", SqlDbType.BigInt).Value = msg.FromUser.ID;
                 cmd.Parameters.Add("@toUserID", SqlDbType.BigInt).Value = msg.ToUser.ID;
                 cmd.Parameters.Add("@msgDate", SqlDbType.DateTime).Value = dtNow;
-                cmd.Parameters.Add("@msgSubject", SqlDbType.NVarChar).Value = msg.Subject.Replace("'", "''");
-                cmd.Parameters.Add("@msgBody", SqlDbType.NText).Value = msg.Body.Replace("'", "''");
+                cmd.Parameters.Add("@msgSubject", SqlDbType.NVarChar).Value = msg.Subject;
+                cmd.Parameters.Add("@msgBody", SqlDbType.NText).Value = msg.Body;
                 cmd.Parameters.Add("@calendarEntryID", SqlDbType.BigInt).Value = calEntryId;
                 cmd.Parameters.Add("@showActionLinks", SqlDbType.Bit).Value = reverseActionLink;
                 cmd.Parameters.Add("@firstEntryId", SqlDbType.BigInt).Value = msg.firstEntryId;
