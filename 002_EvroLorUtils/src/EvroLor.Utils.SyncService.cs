@@ -35,7 +35,7 @@ namespace EvroLor.Utils
 
             public void Add(SyncJobHasObject newObject)
             {
-                if (!hasList.Any(h => h.ObjectId == newObject.ObjectId && h.ObjectTyp == newObject.ObjectTyp))
+                if (!hasList.Any(h => h.ObjectId == newObject.ObjectId && h.ObjectTyp == newObject.ObjectTyp && h.ObjectStringId == newObject.ObjectStringId))
                 {
                     hasList.Add(newObject);
                 }

@@ -34,11 +34,12 @@ namespace EvroLor.Tests
             list.Add(new SyncJobHasObject { ObjectTyp = SyncJobHasObjectTyp.UserInBerict, ObjectId = 5 });
             list.Add(new SyncJobHasObject { ObjectTyp = SyncJobHasObjectTyp.UnitsInBerict, ObjectId = 5 });
             list.Add(new SyncJobHasObject { ObjectTyp = SyncJobHasObjectTyp.EntryChangeInBericht, ObjectId = 9, ObjectStringId = "APPROVAL" });
+            list.Add(new SyncJobHasObject { ObjectTyp = SyncJobHasObjectTyp.EntryChangeInBericht, ObjectId = 9, ObjectStringId = "CREATE" });
 
-            Assert.Equal(3, list.GetAllList().Count);
+            Assert.Equal(4, list.GetAllList().Count);
             Assert.Equal(new ulong[] { 5 }, list.GetMitarbeiterIdList());
             Assert.Equal(new[] { 5 }, list.GetUnitsIdList());
-            Assert.Equal(new[] { "APPROVAL" }, list.GetCalendarEntryStatusList());
+            Assert.Equal(new[] { "APPROVAL", "CREATE" }, list.GetCalendarEntryStatusList());
             Assert.Empty(list.GetSkillIdList());
         }
     }

@@ -89,23 +89,35 @@ namespace EvroLor.Tests
                 "(903, 1, '2024-03-01 13:00:00.0000000 +00:00', 1, 1)");
             var from = new DateTimeOffset(2024, 3, 1, 7, 0, 0, TimeSpan.Zero);
 
-            var item = TimeTableManagerStatic.GetItemByTimeStamp(from, 903);
-            Assert.Equal(from.AddHours(5), item.timeStamp);
-            Assert.False(item.isStart);
-            Assert.Null(TimeTableManagerStatic.GetItemByTimeStamp(from.AddHours(6), 903));
+            string cs = Contect.ConnectionString;
+            try
+            {
+                // Ein Pool mit nur einer Verbindung: jede Abfrage muss ihre Verbindung zurückgeben
+                Contect.ConnectionString = cs + ";Max Pool Size=1;Connect Timeout=3";
+                var item = TimeTableManagerStatic.GetItemByTimeStamp(from, 903);
+                Assert.Equal(from.AddHours(5), item.timeStamp);
+                Assert.False(item.isStart);
+                Assert.Null(TimeTableManagerStatic.GetItemByTimeStamp(from.AddHours(6), 903));
+            }
+            finally
+            {
+                Contect.ConnectionString = cs;
+            }
         }
 
         [Fact]
-        public void NettoZeitIsInsertedOnlyOnceAndReadInEveryForm()
+        public void NettoZeitIsInsertedOnceThenUpdatedAndReadInEveryForm()
         {
             var setting = new TimeSetting { kontextTypID = 3, kontextID = 904, setting = "NettozeitVon", value = "480", gueltigVon = new DateTime(2024, 1, 1) };
             Assert.True(TimeSettingManagerStatic.AddOrUpdateNettoZeit(setting));
             setting.value = "999";
             Assert.True(TimeSettingManagerStatic.AddOrUpdateNettoZeit(setting));
 
-            Assert.Equal("480", TimeSettingManagerStatic.GetList(904, 3).Single().value);
-            Assert.Equal("480", TimeSettingManagerStatic.GetItemFromList(904, 3, "NettozeitVon").value);
-            Assert.Equal("480", TimeSettingManagerStatic.GetItem(904, 3, "NettozeitVon").value);
+            Assert.Equal("999", TimeSettingManagerStatic.GetList(904, 3).Single().value);
+            Assert.Equal("999", TimeSettingManagerStatic.GetItemFromList(904, 3, "NettozeitVon").value);
+            Assert.Equal("999", TimeSettingManagerStatic.GetItem(904, 3, "NettozeitVon").value);
+            Assert.True(TimeSettingManagerStatic.AddOrUpdateNettoZeit(new TimeSetting { kontextTypID = 3, kontextID = 906, setting = "NettozeitVon", value = "300", gueltigVon = new DateTime(2024, 1, 1) }));
+            Assert.Equal("300", TimeSettingManagerStatic.GetItemFromList(906, 3, "NettozeitVon").value);
             Assert.Null(TimeSettingManagerStatic.GetItem(904, 3, "NettozeitBis"));
             var read = TimeSettingManagerStatic.GetListOfSetting(3, "NettozeitVon").Single(s => s.kontextID == 904);
             Assert.Equal(new DateTime(2024, 1, 1), read.gueltigVon);

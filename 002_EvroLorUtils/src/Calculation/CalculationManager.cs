@@ -62,7 +62,7 @@ namespace EvroLor.Utils.Calculation
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CalculationManager.GetAllCalculationWorks", ex.Message);
+                Console.WriteLine("CalculationManager.GetAllCalculationWorks: {0}", ex.Message);
                 throw;
             }
             return workList;
@@ -87,7 +87,7 @@ namespace EvroLor.Utils.Calculation
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CalculationManager.DeleteTyp", ex.Message);
+                Console.WriteLine("CalculationManager.DeleteTyp: {0}", ex.Message);
                 throw;
             }
             return result;
@@ -111,7 +111,7 @@ namespace EvroLor.Utils.Calculation
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CalculationManager.DeleteTyp", ex.Message);
+                Console.WriteLine("CalculationManager.DeleteTyp: {0}", ex.Message);
                 throw;
             }
             return result;

@@ -42,7 +42,7 @@ namespace EvroLor.Utils.ChangeLog
                 }
                 else
                 {
-                    cmd.Parameters.Add("@CONTEXT_ID", SqlDbType.BigInt).Value = (int)log.ContextId.Value;
+                    cmd.Parameters.Add("@CONTEXT_ID", SqlDbType.BigInt).Value = (long)log.ContextId.Value;
                 }
                 cmd.Parameters.Add("@PROPERTY", SqlDbType.NVarChar).Value = log.Property;
                 cmd.Parameters.Add("@PARAMETERS", SqlDbType.NVarChar).Value = log.Parameters;
@@ -55,7 +55,7 @@ namespace EvroLor.Utils.ChangeLog
                     cmd.Parameters.Add("@OLD_VALUE", SqlDbType.NVarChar).Value = GeJsonString(log.OldValue);
                 }
                 cmd.Parameters.Add("@NEW_VALUE", SqlDbType.NVarChar).Value = GeJsonString(log.NewValue);
-                cmd.Parameters.Add("@CHANGED_USER_ID", SqlDbType.BigInt).Value = (int)log.ChangedUserId;
+                cmd.Parameters.Add("@CHANGED_USER_ID", SqlDbType.BigInt).Value = (long)log.ChangedUserId;
                 cmd.Parameters.Add("@CHANGED_TIME", SqlDbType.DateTimeOffset).Value = log.ChangedTime;
                 cmd.Parameters.Add("@CHANGED_ADRESS", SqlDbType.NVarChar).Value = log.ChangedAdress;
                 cmd.Parameters.Add("@COMMENT", SqlDbType.NVarChar).Value = log.Comment;

@@ -90,6 +90,9 @@ namespace EvroLor.Utils.Data.BL
         {
             timeStamp_CalendarEntry = lastSyncTime_CalendarEntry;
 
+            // Zeit vor der Abfrage: was währenddessen geschrieben wird, liefert der nächste Abgleich
+            DateTime syncTime = GetSQLTime().DateTime;
+
             List<SyncObject> list = new List<SyncObject>();
 
             SqlConnection connection1 = new SqlConnection(Contect.ConnectionString);
@@ -129,6 +132,9 @@ namespace EvroLor.Utils.Data.BL
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
+
+                // Abgebrochen: keine Teilliste, die Zeit bleibt, der nächste Abgleich liest alles erneut
+                list.Clear();
             }
             finally
             {
@@ -137,7 +143,7 @@ namespace EvroLor.Utils.Data.BL
 
             if (list.Count > 0)
             {
-                SetLastSyncTimeCalendarEntry();
+                lastSyncTime_CalendarEntry = syncTime;
             }
 
             return list;
@@ -490,12 +496,13 @@ namespace EvroLor.Utils.Data.BL
 
         public static TimeTable GetItemByTimeStamp(DateTimeOffset timestamp, long userID, bool refresh = false)
         {
+            SqlConnection connection = null;
             try
             {
                 string cmdText = "SELECT top 1 * FROM TimeTable WHERE isDeleted=0 and timeStamp >= @TIMESTAMP and userID = @USERID " +
                     " order by timeStamp desc";
 
-                SqlConnection connection = new SqlConnection(Contect.ConnectionString);
+                connection = new SqlConnection(Contect.ConnectionString);
                 SqlCommand command = new SqlCommand
                 {
                     CommandTimeout = 300,
@@ -535,6 +542,13 @@ namespace EvroLor.Utils.Data.BL
             {
                 AppLogManager.Error(ex);
                 return null;
+            }
+            finally
+            {
+                if (connection != null)
+                {
+                    connection.Close();
+                }
             }
 
             return null;
@@ -579,7 +593,8 @@ namespace EvroLor.Utils.Data.BL
 
         public static TimeSetting GetItemFromList(long kontextID, long kontextTypID, string setting, bool refresh = false)
         {
-            if (_CacheList == null || refresh == true)
+            // Der Cache hält nur die Einstellungen eines Kontexts
+            if (_CacheList == null || refresh == true || !_CacheList.Exists(x => x.kontextID == kontextID && x.kontextTypID == kontextTypID))
             {
                 GetList(kontextID, kontextTypID);
             }
@@ -652,6 +667,8 @@ namespace EvroLor.Utils.Data.BL
             string cmdText_Dort = "SELECT * FROM TimeSetting WHERE kontextTypID = @KONTEXT_TYP_ID AND kontextID = @KONTEXT_ID AND setting = @SETTING";
             string cmdText_Hinzu = "INSERT INTO TimeSetting (kontextTypID, kontextID, setting, value, erstelltUserID, erstelltAm, gueltigVon) " +
                 "VALUES (@KONTEXT_TYP_ID, @KONTEXT_ID, @SETTING, @VALUE, @ERSTELLT_USER_ID, @ERSTELLT_DATUM, @GUELTIG_VON)";
+            string cmdText_Update = "UPDATE TimeSetting SET value = @VALUE, gueltigVon = @GUELTIG_VON, geaendertUserID = @GEAENDERT_USER_ID, geaendertAm = @GEAENDERT_DATUM " +
+                "WHERE kontextTypID = @KONTEXT_TYP_ID AND kontextID = @KONTEXT_ID AND setting = @SETTING";
 
             SqlCommand command = new SqlCommand();
             command.CommandTimeout = 300;
@@ -669,15 +686,12 @@ namespace EvroLor.Utils.Data.BL
 
                 SqlDataReader reader = command.ExecuteReader();
 
-                if (reader.HasRows)
-                {
-                    return true;
-                }
+                Boolean unDort = reader.HasRows;
 
                 reader.Close();
 
 
-                command.CommandText = cmdText_Hinzu;
+                command.CommandText = unDort ? cmdText_Update : cmdText_Hinzu;
 
                 command.Parameters.Clear();
                 command.Parameters.Add("@KONTEXT_TYP_ID", SqlDbType.BigInt).Value = timeSetting.kontextTypID;
@@ -686,7 +700,14 @@ namespace EvroLor.Utils.Data.BL
                 command.Parameters.Add("@VALUE", SqlDbType.VarChar).Value = timeSetting.value;
                 command.Parameters.Add("@GUELTIG_VON", SqlDbType.DateTimeOffset).Value = new DateTimeOffset(timeSetting.gueltigVon);
 
-                Contect.AddTrackingDataInsert(command, 0);
+                if (unDort)
+                {
+                    Contect.AddTrackingDataUpdate(command, 0);
+                }
+                else
+                {
+                    Contect.AddTrackingDataInsert(command, 0);
+                }
 
                 command.ExecuteNonQuery();
 
@@ -730,7 +751,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 Contect.OpenCommand(string.Format("EXEC SetUserAttribute {0}, {1} , '{2}', '{3}'", Contect.Language, userId, attributeID, (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeID).value = (value ?? "").Replace("'", "''");
+                _UAManager.GetItem(userId, attributeID).value = (value ?? "");
 
                 return true;
             }
@@ -748,7 +769,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 Contect.OpenCommand(string.Format("EXEC [SetUserAttributeByName]  {0} , '{1}', '{2}'", userId, (attributeName ?? "").Replace("'", "''"), (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeName).value = (value ?? "").Replace("'", "''");
+                _UAManager.GetItem(userId, attributeName).value = (value ?? "");
 
                 return true;
             }
