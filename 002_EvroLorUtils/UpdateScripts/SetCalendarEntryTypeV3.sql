@@ -4,7 +4,7 @@ IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.ROUTINES WHERE ROUTINE_NAME = 'SetCa
 	DROP PROCEDURE [dbo].[SetCalendarEntryTypeV3]
 GO
 CREATE PROCEDURE [dbo].[SetCalendarEntryTypeV3]
-	@calendarEntryTypeID int, @calendarEntryType nvarchar(100), @calendarEntryClassID varchar(50), @calendarEntryCollisionTypeID varchar(20), @isAbsence bit, @visible bit, @planMode bit, @multipleApproval bit, @fullAssistantRights bit, @outOfOfficeEmail bit, @doExchangeEntry bit, @chargeValue int, @foreColor int, @backColor int, @calendarEntryDayTypeID varchar(20), @dayValue decimal(5,2), @hourValue decimal(5,2), @shortName nvarchar(10), @sendEmail bit, @requestMode bit, @approvalRequired bit, @ignoreVisibleALTA bit, @sortingNumber int, @prioritaet int, @isStellvertreterAktiviert bit, @istVerfuegbar bit, @deputyActivation int, @defaultStatus varchar(20), @sollZeit int, @isCommentVisible bit, @limitValue decimal(18,0), @limitType int, @notificationType int
+	@calendarEntryTypeID int, @calendarEntryType nvarchar(100), @calendarEntryClassID varchar(50), @calendarEntryCollisionTypeID varchar(20), @isAbsence bit, @visible bit, @planMode bit, @multipleApproval bit, @fullAssistantRights bit, @outOfOfficeEmail bit, @doExchangeEntry bit, @chargeValue int, @foreColor int, @backColor int, @calendarEntryDayTypeID varchar(20), @dayValue decimal(5,2), @hourValue decimal(5,2), @shortName nvarchar(10), @sendEmail bit, @requestMode bit, @approvalRequired bit, @ignoreVisibleALTA bit, @sortingNumber int, @prioritaet int, @isStellvertreterAktiviert bit, @istVerfuegbar bit, @deputyActivation int, @defaultStatus varchar(20), @sollZeit int, @isCommentVisible bit, @limitValue decimal(18,2), @limitType int, @notificationType int
 AS
 BEGIN
 	SET NOCOUNT ON;

@@ -36,9 +36,10 @@ namespace EvroLor.Tests
             Assert.Equal("Re", DatabaseFixture.Scalar("SELECT shortName FROM CalendarEntryType WHERE calendarEntryClassID = 'ZE_REDUZIERUNG'"));
             Assert.Equal("APPROVAL", DatabaseFixture.Scalar("SELECT defaultStatus FROM CalendarEntryType WHERE calendarEntryClassID = 'STAND_BY'"));
 
-            // die Prozeduren der Kalendereintragsarten laufen auf den ergänzten Spalten
+            // die Prozeduren der Kalendereintragsarten laufen auf den ergänzten Spalten; ein Limit von einem halben Tag bleibt 0,5
+            Contect.OpenCommand("UPDATE CalendarEntryType SET limitValue = 0.5 WHERE calendarEntryClassID = 'STAND_BY'");
             var types = Contect.OpenCommand("EXEC GetCalendarEntryTypesV4 'de'");
-            Assert.Contains(types.Rows.Cast<DataRow>(), r => (string)r["calendarEntryClassID"] == "STAND_BY" && r["workdayRate"] is DBNull);
+            Assert.Contains(types.Rows.Cast<DataRow>(), r => (string)r["calendarEntryClassID"] == "STAND_BY" && r["workdayRate"] is DBNull && (decimal)r["limitValue"] == 0.5m);
         }
 
         [Fact]
@@ -55,12 +56,17 @@ namespace EvroLor.Tests
         [Fact]
         public void Update2161MovesPayoutEntryIntoCalendarEntry()
         {
-            // ein genehmigter (2) und ein beantragter (1) Auszahlungseintrag; Caption setzt MigrationAuszahlung nicht
+            // ein genehmigter (2), ein beantragter (1) und ein abgelehnter (3) Auszahlungseintrag; Caption setzt MigrationAuszahlung nicht
             Contect.OpenCommand("INSERT INTO TimeUeberstundenEintraege (userID, art, stunden, datum, status, geloescht) " +
                 "VALUES (9161, 2, " + TimeSpan.FromMinutes(90).Ticks + ", '2024-03-15 10:00', 2, 0), " +
-                "(9162, 2, " + TimeSpan.FromMinutes(30).Ticks + ", '2024-03-18 10:00', 1, 0)");
+                "(9162, 2, " + TimeSpan.FromMinutes(30).Ticks + ", '2024-03-18 10:00', 1, 0), " +
+                "(9163, 2, " + TimeSpan.FromMinutes(60).Ticks + ", '2024-03-19 10:00', 3, 0)");
 
             Assert.True(Version1300.Update2161());
+
+            // der abgelehnte bekommt keinen Kalendereintrag und behält seinen Status
+            Assert.Equal(3, Convert.ToInt32(DatabaseFixture.Scalar("SELECT status FROM TimeUeberstundenEintraege WHERE userID = 9163")));
+            Assert.Equal(0, Convert.ToInt32(DatabaseFixture.Scalar("SELECT COUNT(*) FROM CalendarEntry WHERE userID = 9163")));
 
             foreach (var (userID, minutes, day, status) in new[] { (9161L, 90, 15, "APPROVAL"), (9162L, 30, 18, "APPLICATION") })
             {

@@ -114,7 +114,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             }
             catch (Exception ex)
             {
-                AppLogManager.Error(ex); System.Console.WriteLine("UpdateNotificationTypeInCalendarEntryType ", ex.Message); return false;
+                AppLogManager.Error(ex); System.Console.WriteLine("UpdateNotificationTypeInCalendarEntryType " + ex.Message); return false;
             }
         }
 
@@ -141,7 +141,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             }
             catch (Exception ex)
             {
-                AppLogManager.Error(ex); System.Console.WriteLine("UpdateLimitPossibleInCalendarEntryClass ", ex.Message); return false;
+                AppLogManager.Error(ex); System.Console.WriteLine("UpdateLimitPossibleInCalendarEntryClass " + ex.Message); return false;
             }
         }
 
@@ -156,7 +156,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                     if (!Contect.ExistColumn("CalendarEntryType", columnName))
                     {
                         System.Threading.Thread.Sleep(dbPauseParameter);
-                        Contect.OpenCommand(String.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [decimal] NULL DEFAULT NULL", "CalendarEntryType", columnName));
+                        Contect.OpenCommand(String.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [decimal](18, 2) NULL DEFAULT NULL", "CalendarEntryType", columnName));
                     }
 
                     columnName = "limitType";
@@ -182,7 +182,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             }
             catch (Exception ex)
             {
-                AppLogManager.Error(ex); System.Console.WriteLine("AddLimitColumnsToCalendarEntryType ", ex.Message); return false;
+                AppLogManager.Error(ex); System.Console.WriteLine("AddLimitColumnsToCalendarEntryType " + ex.Message); return false;
             }
         }
 
@@ -207,7 +207,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             }
             catch (Exception ex)
             {
-                AppLogManager.Error(ex); System.Console.WriteLine("AddLimitPossibleColumnToCalendarEntryClass ", ex.Message); return false;
+                AppLogManager.Error(ex); System.Console.WriteLine("AddLimitPossibleColumnToCalendarEntryClass " + ex.Message); return false;
             }
         }
 

@@ -496,6 +496,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                 catch (Exception exeption)
                 {
                     AppLogManager.Error(exeption, LogAppModul.Null);
+                    result = false;
                 }
                 finally
                 {

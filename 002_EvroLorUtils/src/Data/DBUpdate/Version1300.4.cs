@@ -249,6 +249,8 @@ namespace EvroLor.Utils.Data.DBUpdate
                                     Thread.Sleep(250);
                                     calendarEntry.ID = StoredProceduresManager.SetCalendarEntry(0, calendarEntry, CalendarEntryStatus.APPROVAL, angelegtVon);
                                     break;
+                                default:
+                                    continue;
                             }
 
                             SqlCommand command = new SqlCommand
@@ -334,6 +336,8 @@ namespace EvroLor.Utils.Data.DBUpdate
                                             Thread.Sleep(250);
                                             calendarEntry.ID = StoredProceduresManager.SetCalendarEntry(0, calendarEntry, CalendarEntryStatus.APPROVAL, angelegtVon);
                                             break;
+                                        default:
+                                            continue;
                                     }
                                     SqlCommand command = new SqlCommand
                                     {
@@ -427,11 +431,12 @@ namespace EvroLor.Utils.Data.DBUpdate
                     if (DAL.Contect.ExistColumn("LargeData", "data"))
                     {
                         try {
-                            DAL.Contect.OpenCommand("UPDATE LargeData SET TempContent = CAST(data as VARBINARY)", false, "");
+                            DAL.Contect.OpenCommand("UPDATE LargeData SET TempContent = CAST(data as VARBINARY(max))", false, "");
                         }
-                        catch
+                        catch (Exception exception)
                         {
-
+                            AppLogManager.Error(exception, LogAppModul.Null);
+                            return false;
                         }
                         DAL.Contect.OpenCommand("ALTER TABLE  [dbo].[LargeData] DROP COLUMN[data]", false, "");
      

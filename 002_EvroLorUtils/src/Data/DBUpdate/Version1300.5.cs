@@ -5,6 +5,7 @@ using EvroLor.Utils.Data.DAL;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Net.Sockets;
 
 namespace EvroLor.Utils.Data.DBUpdate
@@ -92,7 +93,15 @@ namespace EvroLor.Utils.Data.DBUpdate
                 if (!reader.HasRows)
                 {
                     query = "INSERT INTO TimeSetting (kontextTypID, kontextID, setting, value, erstelltUserID, erstelltAm, geaendertUserID, geaendertAm, gueltigVon) VALUES (@KONTEXT_TYP_ID, @KONTEXT_ID, @SETTING, @VALUE, @ERSTELLT_USER_ID, @ERSTELLT_DATUM, @GEAENDERT_USER_ID, @GEAENDERT_DATUM, @GUELTIG_VON)";
-                    Contect.OpenCommand(query, false);
+                    SqlCommand command = new SqlCommand(query, new SqlConnection(Contect.ConnectionString)) { CommandTimeout = 300 };
+                    command.Parameters.Add("@KONTEXT_TYP_ID", SqlDbType.BigInt).Value = kontextTypID;
+                    command.Parameters.Add("@KONTEXT_ID", SqlDbType.BigInt).Value = Convert.ToInt64(userId);
+                    command.Parameters.Add("@SETTING", SqlDbType.NVarChar).Value = setting;
+                    command.Parameters.Add("@VALUE", SqlDbType.NVarChar).Value = (object)value ?? DBNull.Value;
+                    command.Parameters.Add("@GUELTIG_VON", SqlDbType.DateTimeOffset).Value = DateTimeOffset.Now;
+                    Contect.AddTrackingDataInsert(command, 0);
+                    Contect.AddTrackingDataUpdate(command, 0);
+                    Contect.ExecuteNonQuery(command, false);
                 }
 
                 return true;
@@ -263,19 +272,19 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 if (Contect.ExistTable("Reports")) {
                     string COLON = "contextTyp";
-                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL"
+                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL DEFAULT (0)"
                                             , "Reports"
                                             , COLON);
                     if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
 
                     COLON = "ownerId";
-                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NOT NULL"
+                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NOT NULL DEFAULT (0)"
                                             , "Reports"
                                             , COLON);
                     if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
 
                     COLON = "formatFileTyp";
-                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL"
+                    QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL DEFAULT (0)"
                                             , "Reports"
                                             , COLON);
                     if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
@@ -335,7 +344,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateLogData ", exc.Message);
+                Console.WriteLine("CreateLogData " + exc.Message);
                 return false;
             }
         }
@@ -356,7 +365,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("DropForeignKey ", exc.Message);
+                Console.WriteLine("DropForeignKey " + exc.Message);
                 return false;
             }
         }
@@ -371,7 +380,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("SetGlobalParametar ", exc.Message);
+                Console.WriteLine("SetGlobalParametar " + exc.Message);
                 return false;
             }
         }
@@ -400,7 +409,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateSyncServices ", exc.Message);
+                Console.WriteLine("CreateSyncServices " + exc.Message);
                 return false;
             }
         }
@@ -423,7 +432,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateSyncJobs_has_Object ", exc.Message);
+                Console.WriteLine("CreateSyncJobs_has_Object " + exc.Message);
                 return false;
             }
         }
@@ -456,7 +465,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateSyncJobs ", exc.Message);
+                Console.WriteLine("CreateSyncJobs " + exc.Message);
                 return false;
             }
         }
@@ -480,7 +489,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateSyncServiceSettings ", exc.Message);
+                Console.WriteLine("CreateSyncServiceSettings " + exc.Message);
                 return false;
             }
         }
@@ -526,7 +535,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("CreateSyncData ", exc.Message);
+                Console.WriteLine("CreateSyncData " + exc.Message);
                 return false;
             }
         }
@@ -567,7 +576,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception exc)
             {
                 AppLogManager.Error(exc);
-                Console.WriteLine("AddDeputyIDColumnsToCalendarEntry ", exc.Message);
+                Console.WriteLine("AddDeputyIDColumnsToCalendarEntry " + exc.Message);
                 return false;
             }
         }

@@ -50,7 +50,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("AddDeputyIDColumnsToCalendarEntry ", ex.Message);
+                Console.WriteLine("AddDeputyIDColumnsToCalendarEntry " + ex.Message);
                 return false;
             }
         }
@@ -95,7 +95,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("AddProductColumnToLicenseTable ", ex.Message);
+                Console.WriteLine("AddProductColumnToLicenseTable " + ex.Message);
                 return false;
             }
         }
@@ -122,7 +122,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CreateSuiteLicenseTabelle ", ex.Message);
+                Console.WriteLine("CreateSuiteLicenseTabelle " + ex.Message);
                 return false;
             }
 
@@ -152,7 +152,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumnHiddenInUser ", ex.Message);
+                Console.WriteLine("DropColumnHiddenInUser " + ex.Message);
                 return false;
             }
         }
@@ -177,7 +177,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumnHiddenInUser ", ex.Message);
+                Console.WriteLine("DropColumnHiddenInUser " + ex.Message);
                 return false;
             }
         }
@@ -216,7 +216,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CreateLargeDataTabelle ", ex.Message);
+                Console.WriteLine("CreateLargeDataTabelle " + ex.Message);
                 return false;
             }
 
@@ -242,7 +242,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumnVorrangFeiertage ", ex.Message);
+                Console.WriteLine("DropColumnVorrangFeiertage " + ex.Message);
                 return false;
             }
         }
@@ -269,7 +269,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumnVorrangFeiertage ", ex.Message);
+                Console.WriteLine("DropColumnVorrangFeiertage " + ex.Message);
                 return false;
             }
         }
@@ -294,7 +294,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumntimestampRefId ", ex.Message);
+                Console.WriteLine("DropColumntimestampRefId " + ex.Message);
                 return false;
             }
         }
@@ -318,7 +318,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("DropColumntimestampRefId_Temp ", ex.Message);
+                Console.WriteLine("DropColumntimestampRefId_Temp " + ex.Message);
                 return false;
             }
         }
@@ -346,7 +346,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CreateWorkDaysShadow", ex.Message);
+                Console.WriteLine("CreateWorkDaysShadow " + ex.Message);
                 return false;
             }
 
@@ -376,7 +376,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("CreateWorkDaysShadow", ex.Message);
+                Console.WriteLine("CreateWorkDaysShadow " + ex.Message);
                 return false;
             }
 
@@ -439,7 +439,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("View_GlobalParameter ", ex.Message);
+                Console.WriteLine("CreateView_CheckNotHasUserNormal " + ex.Message);
                 return false;
             }
         }
@@ -504,9 +504,9 @@ namespace EvroLor.Utils.Data.DBUpdate
                 myreader.Close();
                 result = true;
             }
-            catch
+            catch (Exception ex)
             {
-                AppLogManager.Error("Insert Into TextTemplate fehlgeschlagen");
+                AppLogManager.Error(ex, "Insert Into TextTemplate fehlgeschlagen");
             }
             return result;
         }
@@ -548,6 +548,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch
             {
                 AppLogManager.Error("Insert Into TextTemplate fehlgeschlagen");
+                return false;
             }
             return true;
         }
@@ -566,7 +567,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                         "VALUES " + Environment.NewLine +
                         "('MSG_Stornierung_Abgelehnt', " + Environment.NewLine
                         + "N'Applies to employee: {applicant}" + Environment.NewLine
-                        + "{entryType} from {startDate} to {endDate} has been canceled.'," + Environment.NewLine
+                        + "{entryType} from {startDate} to {endDate}: the cancellation has been rejected.'," + Environment.NewLine
                         + "N'Betrifft: {applicant}" + Environment.NewLine
                         + "{entryType} von {startDate} bis {endDate} wurde die Stornierung Abgelehnt.')"
                         , false, "");
@@ -617,6 +618,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch
             {
                 AppLogManager.Error("Insert (4 Teil) Into TextTemplate fehlgeschlagen");
+                return false;
             }
             return true;
         }

@@ -14,7 +14,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             bool run = AltVersionDelete();
             run = CreateTimeUeberstundenProTag() && run;
             run = CreateTimeUeberstundenZuschlage() && run;
-            run = run && CreateTimeUeberstundenMeta();
+            run = CreateTimeUeberstundenMeta() && run;
             if (!run)
                 updateErrors += "Update2142;";
 
@@ -671,7 +671,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             catch (Exception ex)
             {
                 AppLogManager.Error(ex);
-                Console.WriteLine("AddLimitColumnsToCalendarEntryType ", ex.Message);
+                Console.WriteLine("AddLimitColumnsToCalendarEntryType " + ex.Message);
                 return false;
             }
         }
