@@ -17,8 +17,13 @@ namespace EvroLor.Tests
             Assert.Equal("x", "NULL".ToStringOrDefault("x"));
             Assert.Null(" ".ToStringOrNull());
             Assert.Equal(5, ((object)null).ToIntOrDefault(5));
+            Assert.Equal(5, "x".ToIntOrDefault(5));
             Assert.Equal(12L, "12".ToLongOrDefault());
+            Assert.Equal(5L, "x".ToLongOrDefault(5));
+            Assert.Equal((byte)5, "-1".ToByteOrDefault(5));
+            Assert.Equal(5f, "x".ToFloatOrDefault(5));
             Assert.Equal(7ul, 7L.ToULongOrDefault());
+            Assert.Equal(5ul, "-1".ToULongOrDefault(5));
             Assert.Null(DBNull.Value.ToIntOrNull());
             Assert.Equal(TimeSpan.FromSeconds(90), "90".ToTimeSpanOrDefault(TimeSpan.Zero));
             Assert.Equal(TimeSpan.Zero, "1:30".ToTimeSpanOrDefault(TimeSpan.Zero));
@@ -34,6 +39,8 @@ namespace EvroLor.Tests
             Assert.True(true.ToBoolOrDefault());
             Assert.False("0".ToBoolOrDefault());
             Assert.True(((object)null).ToBoolOrDefault(true));
+            Assert.True("".ToBoolOrDefault(true));
+            Assert.False("0".ToBoolOrDefault(true));
             Assert.Equal(1, true.FromBoolToInt());
             Assert.Equal(0, ((object)null).FromBoolToInt());
         }
@@ -45,6 +52,7 @@ namespace EvroLor.Tests
 
             Assert.Equal(5m, "kein Betrag".ToDecimalOrDefault(5m));
             Assert.Null(((object)"kein Betrag").ToDecimalOrNull());
+            Assert.Null(((object)null).ToDecimalOrNull());
             Assert.Equal(2.5m, 2.5.ToDecimalOrDefault());
 
             Assert.Equal(before + 2, AppLogManager.GetCountAllLogs());

@@ -37,7 +37,7 @@ namespace EvroLor.Utils.Data
         }
 
         /// <summary>
-        /// Wandelt das object in einen int um, falls das nicht geht wird 0 zurückgegeben.
+        /// Wandelt das object in einen int um, falls das nicht geht wird der Defaultwert zurückgegeben.
         /// </summary>
         /// <param name="input"></param>
         /// <returns>int</returns>
@@ -45,8 +45,8 @@ namespace EvroLor.Utils.Data
         {
             int iReturnValue = defaultValue;
 
-            if (input != null)
-                int.TryParse(input.ToString(), out iReturnValue);
+            if (input != null && !int.TryParse(input.ToString(), out iReturnValue))
+                iReturnValue = defaultValue;
 
             return iReturnValue;
         }
@@ -62,7 +62,7 @@ namespace EvroLor.Utils.Data
         }
 
         /// <summary>
-        /// Wandelt das object in einen long um, falls das nicht geht wird 0 zurückgegeben.
+        /// Wandelt das object in einen long um, falls das nicht geht wird der Defaultwert zurückgegeben.
         /// </summary>
         /// <param name="input"></param>
         /// <returns>long</returns>
@@ -70,8 +70,8 @@ namespace EvroLor.Utils.Data
         {
             long iReturnValue = defaultValue;
 
-            if (input != null)
-                long.TryParse(input.ToString(), out iReturnValue);
+            if (input != null && !long.TryParse(input.ToString(), out iReturnValue))
+                iReturnValue = defaultValue;
 
             return iReturnValue;
         }
@@ -95,8 +95,8 @@ namespace EvroLor.Utils.Data
         {
             byte iReturnValue = defaultValue;
 
-            if (input != null)
-                byte.TryParse(input.ToString(), out iReturnValue);
+            if (input != null && !byte.TryParse(input.ToString(), out iReturnValue))
+                iReturnValue = defaultValue;
 
             return iReturnValue;
         }
@@ -144,7 +144,7 @@ namespace EvroLor.Utils.Data
 
             try
             {
-                if (input != System.DBNull.Value)
+                if (input != null && input != System.DBNull.Value)
                 {
                     iReturnValue = Convert.ToDecimal(input);
                     return iReturnValue;
@@ -253,8 +253,8 @@ namespace EvroLor.Utils.Data
         {
             float iReturnValue = defaultValue;
 
-            if (input != null)
-                float.TryParse(input.ToString(), out iReturnValue);
+            if (input != null && !float.TryParse(input.ToString(), out iReturnValue))
+                iReturnValue = defaultValue;
 
             return iReturnValue;
         }
@@ -297,8 +297,10 @@ namespace EvroLor.Utils.Data
             {
                 if (input.ToString() == "1" || input.ToString() == "-1") //DBNull hat den wert 1, false = 0, true = -1
                     iReturnValue = true;
-                else
-                    bool.TryParse(input.ToString(), out iReturnValue);
+                else if (input.ToString() == "0")
+                    iReturnValue = false;
+                else if (!bool.TryParse(input.ToString(), out iReturnValue))
+                    iReturnValue = defaultValue;
             }
             return iReturnValue;
         }
@@ -473,8 +475,8 @@ namespace EvroLor.Utils.Data
         {
             ulong iReturnValue = defaultValue;
 
-            if (input != null)
-                ulong.TryParse(input.ToString(), out iReturnValue);
+            if (input != null && !ulong.TryParse(input.ToString(), out iReturnValue))
+                iReturnValue = defaultValue;
 
             return iReturnValue;
         }
