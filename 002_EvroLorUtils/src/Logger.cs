@@ -143,7 +143,7 @@ namespace EvroLor.Utils
         public void Fatal(string txt, bool ResetMessurementTime = false)
         {
             System.Diagnostics.StackFrame sf = null;
-            sf = new System.Diagnostics.StackFrame(1);
+            sf = new System.Diagnostics.StackFrame(1, true);
             MethodBase mb = sf.GetMethod();
             string methodName = mb.ToString().Substring(0, mb.ToString().Length - 2);
             methodName = methodName.Split(' ')[1];
@@ -178,11 +178,11 @@ namespace EvroLor.Utils
                         logLevel = (LogLevel)Enum.Parse(typeof(LogLevel), logLevelValue);
                     }
 
-                    Boolean logIt = logLevel == LogLevel.Off;
+                    Boolean logIt = false;
                     if (!logIt) logIt = (logLevel == LogLevel.Fatal && level == LogLevel.Fatal);
                     if (!logIt) logIt = (logLevel == LogLevel.Error && ( level == LogLevel.Error || level == LogLevel.Fatal));
                     if (!logIt) logIt = (logLevel == LogLevel.Warn && (level == LogLevel.Warn || level == LogLevel.Error || level == LogLevel.Fatal));
-                    if (!logIt) logIt = (logLevel == LogLevel.Debug && (level == LogLevel.Debug || level == LogLevel.Warn || level == LogLevel.Error || level == LogLevel.Fatal));
+                    if (!logIt) logIt = (logLevel == LogLevel.Debug && (level == LogLevel.Debug || level == LogLevel.Info || level == LogLevel.Warn || level == LogLevel.Error || level == LogLevel.Fatal));
                     if (!logIt) logIt = (logLevel == LogLevel.Info && (level == LogLevel.Info || level == LogLevel.Warn || level == LogLevel.Error || level == LogLevel.Fatal));
                     if (!logIt) logIt = (logLevel == LogLevel.All && (level == LogLevel.Debug || level == LogLevel.Info || level == LogLevel.Warn || level == LogLevel.Error || level == LogLevel.Fatal));
 
@@ -208,11 +208,11 @@ namespace EvroLor.Utils
                     //Bei FileLog in Datei schreiben 
                     string LogTypValue = null;
                     Settings.TryGetValue((int)LogSetting.LogType, out LogTypValue);
-                    if (LogTypValue != null)
+                    if (logIt && LogTypValue != null)
                     {
                         string filenameValue = null;
                         Settings.TryGetValue((int)LogSetting.FileName, out filenameValue);
-                        if (filenameValue != null && filenameValue.Length > 0)
+                        if (LogTypValue.Equals(LogType.File.ToString()) && filenameValue != null && filenameValue.Length > 0)
                         {
                             //Testen ob RollingFileLog
                             string rollingStyleValue = null;
@@ -228,6 +228,14 @@ namespace EvroLor.Utils
                                     AppendLog(logfile, logTxt);
                                 }
                             }
+                        }
+                        else if (LogTypValue.Equals(LogType.Console.ToString()))
+                        {
+                            Console.WriteLine(logTxt);
+                        }
+                        else if (LogTypValue.Equals(LogType.MsgBox.ToString()))
+                        {
+                            ShowMsgBox(logTxt);
                         }
                     }
                     if (ResetMessurementTime) {
@@ -337,7 +345,19 @@ namespace EvroLor.Utils
             return Convert.ToDouble(bytes) / 1048576;
         }
 
+        /// <summary>
+        /// Zeigt den Logeintrag in einer MessageBox (eigene Methode, damit Log auch ohne WPF läuft)
+        /// </summary>
+        private void ShowMsgBox(string logTxt)
+        {
+            System.Windows.MessageBox.Show(logTxt);
+        }
+
         private System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
+        /// <summary>
+        /// Dateizusatz für RollingStyle.Once, einmal pro Programmstart
+        /// </summary>
+        private string onceFileAdd = " " + DateTime.Now.ToString("yyyyMMddHHmmss");
         /// <summary>
         /// Roolendes Log-Schreiben
         /// </summary>
@@ -357,7 +377,7 @@ namespace EvroLor.Utils
             string fileAdd = "";
             if (rollingStyleValue.Equals(RollingStyle.Once.ToString()))
             {
-                fileAdd = " " + DateTime.Now.ToString("yyyyMMddHHmmss");                
+                fileAdd = onceFileAdd;
             }
             else if (rollingStyleValue.Equals(RollingStyle.Size.ToString()))
             {
@@ -373,7 +393,8 @@ namespace EvroLor.Utils
                 {
                     fileAdd = " " + i.ToString();
                     string newfileName = System.IO.Path.Combine(filename + fileAdd + fileExt);
-                    if (!System.IO.File.Exists(newfileName))
+                    Boolean newFile = !System.IO.File.Exists(newfileName);
+                    if (newFile)
                     {
                         using (System.IO.StreamWriter logfile = System.IO.File.AppendText(newfileName))
                         {
@@ -383,7 +404,8 @@ namespace EvroLor.Utils
 
                     var fileInfo = new System.IO.FileInfo(newfileName);
                     var length = (int)(logTxt.Length) * 2;  //Da pro Character 2Bytes gross
-                    if (fileInfo.Length + length <= maxFileSize)
+                    //Eine neue Datei nimmt den Eintrag immer auf
+                    if (newFile || fileInfo.Length + length <= maxFileSize)
                     {
                         searchOnNextFile = false;
                     }
@@ -409,7 +431,8 @@ namespace EvroLor.Utils
                 {
                     fileAdd = preFileAdd + "_" + i.ToString();
                     string newfileName = System.IO.Path.Combine(filename + fileAdd + fileExt);
-                    if (!System.IO.File.Exists(newfileName))
+                    Boolean newFile = !System.IO.File.Exists(newfileName);
+                    if (newFile)
                     {
                         using (System.IO.StreamWriter logfile = System.IO.File.AppendText(newfileName))
                         {
@@ -418,7 +441,7 @@ namespace EvroLor.Utils
                     }
                     
                     var fileInfo = new System.IO.FileInfo(newfileName);
-                    if (fileInfo.Length <= maxFileSize)
+                    if (newFile || fileInfo.Length <= maxFileSize)
                     {
                         searchOnNextFile = false;
                     }
