@@ -60,7 +60,10 @@ namespace EvroLor.Utils.Data.BL
 
         private static void deleteHistory_Tick(object sender, ElapsedEventArgs e)
         {
-            logHistory.RemoveAll(l => l.TimeStamp + historyPeriod < DateTime.Now);
+            lock (logHistory)
+            {
+                logHistory.RemoveAll(l => l.TimeStamp + historyPeriod < DateTime.Now);
+            }
         }
 
         public static string ExeName { get; set; }
@@ -335,7 +338,10 @@ namespace EvroLor.Utils.Data.BL
                         sw.Close();
                     }
                 }
-                catch { }
+                catch
+                {
+                    return false;
+                }
             }
             catch
             {
@@ -365,27 +371,30 @@ namespace EvroLor.Utils.Data.BL
             {
                 if (logsChecking && !skipCheck)
                 {
-                    if (logHistory.Any(l => l.AppModul == appModul && l.ErrorTyp == errorTyp && l.KontextTyp == kontextTyp && message.Contains(l.Message)))
+                    lock (logHistory)
                     {
-                        LogDataHistory currentLog = logHistory.Find(l => l.AppModul == appModul && l.ErrorTyp == errorTyp && l.KontextTyp == kontextTyp && message.Contains(l.Message));
-
-                        if (currentLog.TimeStamp + historyPeriod > DateTime.Now)
-                            return true;
-                        else
-                            currentLog.TimeStamp = DateTime.Now;
-                    }
-                    else
-                    {
-                        var curLog = new LogDataHistory
+                        if (logHistory.Any(l => l.AppModul == appModul && l.ErrorTyp == errorTyp && l.KontextTyp == kontextTyp && message.Contains(l.Message)))
                         {
-                            AppModul = appModul,
-                            ErrorTyp = errorTyp,
-                            KontextTyp = kontextTyp,
-                            Message = message,
-                            TimeStamp = DateTime.Now
-                        };
+                            LogDataHistory currentLog = logHistory.Find(l => l.AppModul == appModul && l.ErrorTyp == errorTyp && l.KontextTyp == kontextTyp && message.Contains(l.Message));
 
-                        logHistory.Add(curLog);
+                            if (currentLog.TimeStamp + historyPeriod > DateTime.Now)
+                                return true;
+                            else
+                                currentLog.TimeStamp = DateTime.Now;
+                        }
+                        else
+                        {
+                            var curLog = new LogDataHistory
+                            {
+                                AppModul = appModul,
+                                ErrorTyp = errorTyp,
+                                KontextTyp = kontextTyp,
+                                Message = message,
+                                TimeStamp = DateTime.Now
+                            };
+
+                            logHistory.Add(curLog);
+                        }
                     }
                 }
             }
@@ -610,7 +619,7 @@ namespace EvroLor.Utils.Data.BL
             using (SqlConnection connection = new SqlConnection(Contect.ConnectionString))
             using (SqlCommand commandGet = new SqlCommand(sqlCommandGet, connection))
             {
-                commandGet.Parameters.Add("@TIME_STAMP", SqlDbType.DateTime).Value = startTime.UtcDateTime;
+                commandGet.Parameters.Add("@TIME_STAMP", SqlDbType.DateTime).Value = startTime.LocalDateTime;
                 try
                 {
                     connection.Open();
@@ -658,7 +667,7 @@ namespace EvroLor.Utils.Data.BL
         public static int GetCountOlderThan(int days)
         {
             string sqlCommandGet = "SELECT COUNT(*) AS logCount FROM LogData WHERE timeStamp < @ERSTELLT";
-            DateTime deleteDate = DateTime.UtcNow.AddDays(-days);
+            DateTime deleteDate = DateTime.Now.AddDays(-days);
             int logsCount = 0;
 
             SqlCommand commandGet = new SqlCommand();
@@ -780,8 +789,8 @@ namespace EvroLor.Utils.Data.BL
                     int logCount = GetCountOlderThan(vorhandenLogs);
                     if (logCount > 0)
                     {
-                        DeleteLogsOlderThan(vorhandenLogs);
-                        Info($"{logCount} alte Logdateien gelöscht");
+                        if (DeleteLogsOlderThan(vorhandenLogs))
+                            Info($"{logCount} alte Logdateien gelöscht");
                     }
                 }
             }
@@ -791,7 +800,7 @@ namespace EvroLor.Utils.Data.BL
         public static bool DeleteLogsOlderThan(int days)
         {
             string sqlCommandDelete = "DELETE TOP (@BatchSize) FROM LogData WHERE timeStamp < @ERSTELLT";
-            DateTime deleteDate = DateTime.UtcNow.AddDays(-days);
+            DateTime deleteDate = DateTime.Now.AddDays(-days);
             int batchSize = 10000;
 
             SqlConnection connection = new SqlConnection(Contect.ConnectionString);

@@ -14,7 +14,7 @@ namespace EvroLor.Utils.Data.BL
         public static string GetUserSettings(ulong userId, string setting, bool refresh = false)
         {
             GetList(refresh);
-            var item = cacheList.Find(x => x.userID == userId && x.setting == setting);
+            var item = cacheList?.Find(x => x.userID == userId && x.setting == setting);
             if (item == null)
             {
                 return string.Empty;
@@ -50,11 +50,13 @@ namespace EvroLor.Utils.Data.BL
                 }
                 catch (SqlException ex)
                 {
+                    cacheList = null;
                     AppLogManager.Error(ex);
                 }
 
                 catch (Exception ex)
                 {
+                    cacheList = null;
                     AppLogManager.Error(ex);
                 }
             }
