@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using EvroLor.Utils;
 using EvroLor.Utils.Data.BL;
 using EvroLor.Utils.Data.DAL;
@@ -97,16 +95,11 @@ namespace EvroLor.Tests
         public void FailedInsertGoesToTextFile()
         {
             string tag = Tag();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
             string connectionString = Contect.ConnectionString;
             AppLogManager.ExeName = "EvroLorTest" + tag;
             try
             {
-                Contect.ConnectionString = "Data Source=127.0.0.1," + closedPort + ";User ID=x;Password=x;Connect Timeout=3";
+                Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
                 Assert.True(AppLogManager.Error("F" + tag));
             }
             finally
