@@ -1434,7 +1434,6 @@ namespace EvroLor.Utils
 		public static List<ArbeitszeitDefinition> ErmittleArbeitszeitDefinitionenFuerMitarbeiterAbDatum(ulong maId, DateTime date, string connectionString)
 		{
 			string getQuery = @"SELECT * FROM UserWorkDay WHERE userID = @USERID AND geloescht = @GELOESCHT AND aktiv = @AKTIV AND gueltigVon >= @DATE AND HistArbeitszeitDef = 1 AND contextTyp = 0 ORDER BY gueltigVon DESC";
-			var wday = ArbeitszeitDefinition.TransformToWorkWeekDay(date.DayOfWeek);
 			SqlCommand cmd = new SqlCommand();
 			cmd.CommandTimeout = MyCommandTimeout;
 			SqlConnection conn = new SqlConnection(connectionString);

@@ -325,7 +325,7 @@ namespace EvroLor.Utils
                         }
                         else if (LogTypValue.Equals(LogType.MsgBox.ToString()))
                         {
-                            System.Windows.MessageBox.Show(logTxt);
+                            ShowMsgBox(logTxt);
                         }
                     }
                 }

@@ -95,17 +95,8 @@ namespace EvroLor.Tests
         public void FailedInsertGoesToTextFile()
         {
             string tag = Tag();
-            string connectionString = Contect.ConnectionString;
             AppLogManager.ExeName = "EvroLorTest" + tag;
-            try
-            {
-                Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
-                Assert.True(AppLogManager.Error("F" + tag));
-            }
-            finally
-            {
-                Contect.ConnectionString = connectionString;
-            }
+            DatabaseFixture.WithConnectionString(DatabaseFixture.UnreachableConnectionString(), () => Assert.True(AppLogManager.Error("F" + tag)));
 
             string file = Path.Combine(LogFolder(), AppLogManager.ExeName + "_" + DateTime.Now.ToString("yyyy-MM-dd") + "_Log.txt");
             Assert.Contains("F" + tag, File.ReadAllText(file));

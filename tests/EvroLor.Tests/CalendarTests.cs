@@ -142,16 +142,7 @@ namespace EvroLor.Tests
             // nach Refresh ist der Cache leer: Stornieren und ein Lesefehler brechen nicht ab
             CalendarEntryChangeWithEntryChangeTypeManagerStatic.Refresh();
             Assert.True(CalendarEntryChangeWithEntryChangeTypeManagerStatic.UpdateList(e.ID, "CANCELATION"));
-            string connectionString = Contect.ConnectionString;
-            Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
-            try
-            {
-                Assert.Null(manager.ChangeListItemFromDb(e.ID));
-            }
-            finally
-            {
-                Contect.ConnectionString = connectionString;
-            }
+            DatabaseFixture.WithConnectionString(DatabaseFixture.UnreachableConnectionString(), () => Assert.Null(manager.ChangeListItemFromDb(e.ID)));
         }
 
         [Fact]

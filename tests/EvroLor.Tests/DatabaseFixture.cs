@@ -82,6 +82,23 @@ namespace EvroLor.Tests
             return "Data Source=127.0.0.1," + port + ";User ID=x;Password=x;Connect Timeout=3";
         }
 
+        /// <summary>
+        /// Führt action mit einem anderen Contect.ConnectionString aus und stellt danach den bisherigen wieder her
+        /// </summary>
+        public static void WithConnectionString(string connectionString, Action action)
+        {
+            string before = Contect.ConnectionString;
+            Contect.ConnectionString = connectionString;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Contect.ConnectionString = before;
+            }
+        }
+
         public void Dispose()
         {
             standIn.StandardInput.Close();

@@ -89,20 +89,14 @@ namespace EvroLor.Tests
                 "(903, 1, '2024-03-01 13:00:00.0000000 +00:00', 1, 1)");
             var from = new DateTimeOffset(2024, 3, 1, 7, 0, 0, TimeSpan.Zero);
 
-            string cs = Contect.ConnectionString;
-            try
+            // Ein Pool mit nur einer Verbindung: jede Abfrage muss ihre Verbindung zurückgeben
+            DatabaseFixture.WithConnectionString(Contect.ConnectionString + ";Max Pool Size=1;Connect Timeout=3", () =>
             {
-                // Ein Pool mit nur einer Verbindung: jede Abfrage muss ihre Verbindung zurückgeben
-                Contect.ConnectionString = cs + ";Max Pool Size=1;Connect Timeout=3";
                 var item = TimeTableManagerStatic.GetItemByTimeStamp(from, 903);
                 Assert.Equal(from.AddHours(5), item.timeStamp);
                 Assert.False(item.isStart);
                 Assert.Null(TimeTableManagerStatic.GetItemByTimeStamp(from.AddHours(6), 903));
-            }
-            finally
-            {
-                Contect.ConnectionString = cs;
-            }
+            });
         }
 
         [Fact]

@@ -70,16 +70,7 @@ namespace EvroLor.Tests
         public void DepartmentIsInsertedThenChangedAndListed()
         {
             Contect.OpenCommand("INSERT INTO OrganisationalUnit (organisationalUnitID, organisationalUnitName) VALUES (81, 'Lager'), (82, 'Versand')");
-            string connectionString = Contect.ConnectionString;
-            Contect.ConnectionString = DatabaseFixture.UnreachableConnectionString();
-            try
-            {
-                Assert.ThrowsAny<SqlException>(() => AbteilungsManagerStatic.GetList(true));
-            }
-            finally
-            {
-                Contect.ConnectionString = connectionString;
-            }
+            DatabaseFixture.WithConnectionString(DatabaseFixture.UnreachableConnectionString(), () => Assert.ThrowsAny<SqlException>(() => AbteilungsManagerStatic.GetList(true)));
             // nach dem gescheiterten Laden lädt der nächste Aufruf neu
             Assert.Contains(AbteilungsManagerStatic.GetList(), x => x.organisationalUnitID == 81);
             ulong id = NewUser("Abteiler");
