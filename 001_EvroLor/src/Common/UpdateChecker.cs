@@ -124,21 +124,20 @@ namespace EvroLor.Common
                 return false;
             else
             {
-                bool rtrn = false;
+                bool isNewer = false;
                 Version ver_local = new Version(productversion);
                 Version ver_update = new Version(updateversion);
                 if (ver_update > ver_local)
-                    rtrn = true;
-                return rtrn;
+                    isNewer = true;
+                return isNewer;
             }
         }
 
         private bool CheckConnection()
         {
-            IPHostEntry ipObj;
             try
             {
-                ipObj = Dns.GetHostEntry(@"www.evrolor.example");
+                Dns.GetHostEntry(@"www.evrolor.example");
                 return true;
             }
             catch

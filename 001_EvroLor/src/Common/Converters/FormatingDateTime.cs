@@ -41,7 +41,7 @@ namespace Evrolor.Common.Converters
             return text;
         }
 
-        public object ConvertBack(object value, Type targetTypes, object parameter,
+        public object ConvertBack(object value, Type targetType, object parameter,
                                   CultureInfo culture)
         {
 			if (value==null) return null;
@@ -75,7 +75,7 @@ namespace Evrolor.Common.Converters
                 if(!TimeSpan.TryParse(timeString, out time)) throw new Evrolor.Zeiterfassung.Data.Exceptions.ApplicationException("");
                 result = new DateTime(datum.Year, datum.Month, datum.Day, time.Hours, time.Minutes, 0, 0);
             }
-            return (DateTime?)result;
+            return result;
         }
     }
 }

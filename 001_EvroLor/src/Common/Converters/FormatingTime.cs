@@ -9,9 +9,9 @@ namespace EvroLor.Common.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            double d = (double) value;
-            int iMulti = System.Convert.ToInt32(Math.Round(60.0 * Math.Abs(d)));
-            return (d < 0 ? "-" : "") + (iMulti / 60).ToString() + ":" + (iMulti % 60).ToString("00");            
+            double hours = (double) value;
+            int totalMinutes = System.Convert.ToInt32(Math.Round(60.0 * Math.Abs(hours)));
+            return (hours < 0 ? "-" : "") + (totalMinutes / 60).ToString() + ":" + (totalMinutes % 60).ToString("00");            
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -330,7 +330,7 @@ namespace Evrolor.Common.Core.Zeiterfassung.Interfaces
 
     public interface IZahlungAbfeiern
     {
-        #region prope
+        #region Properties
 
         ulong Id { get; set; }
         ulong CalEntryId { get; set; }
@@ -350,6 +350,6 @@ namespace Evrolor.Common.Core.Zeiterfassung.Interfaces
         bool IsKontoSonderkonto { get; } // Readonly
         bool MonatAbgeschlossen { get; set; }
         TimeSpan TempKontostand { get; set; }
-        #endregion //prope
+        #endregion //Properties
     }
 }

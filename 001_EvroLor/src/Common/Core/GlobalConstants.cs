@@ -17,7 +17,7 @@ namespace EvroLor.Common.Core
 
         public static DateTime DEFAULT_USER_ENTRY_DATE = new DateTime(1900, 01, 01);
 
-        public static int DEFAULT_LANGUAGE_LCDI = 1031;
+        public static int DEFAULT_LANGUAGE_LCID = 1031;
 
         /// <summary>
         /// wird genutzt in den Datenbank-methoden.

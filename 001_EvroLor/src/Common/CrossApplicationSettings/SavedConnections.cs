@@ -17,15 +17,13 @@ namespace EvroLor.Common.CrossApplicationSettings
         {
             get
             {
-                DirectoryInfo path = new DirectoryInfo(
+                return new DirectoryInfo(
                     Path.Combine(
                         Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
                         COMPANY_NAME,
                         FOLDER_NAME
                     )
                 );
-
-                return path;
             }
         }
 
@@ -68,9 +66,9 @@ namespace EvroLor.Common.CrossApplicationSettings
             string sConnString = null;
             try
             {
-                string tmp = root.GetElementsByTagName("ConnectionString")[0].InnerText;
-                if (tmp != null && tmp.Length != 0)
-                    sConnString = cryptor.Decrypt(tmp);
+                string encryptedConnString = root.GetElementsByTagName("ConnectionString")[0].InnerText;
+                if (encryptedConnString != null && encryptedConnString.Length != 0)
+                    sConnString = cryptor.Decrypt(encryptedConnString);
             }
             catch { Console.WriteLine("ERROR: load ConnectionString"); }
             return sConnString;
@@ -102,9 +100,9 @@ namespace EvroLor.Common.CrossApplicationSettings
 
             try
             {
-                XmlElement elem7 = doc.CreateElement("ConnectionString");
-                elem7.InnerText = cryptor.Encrypt(conn.ConnectionString);
-                root.AppendChild(elem7);
+                XmlElement connectionStringElement = doc.CreateElement("ConnectionString");
+                connectionStringElement.InnerText = cryptor.Encrypt(conn.ConnectionString);
+                root.AppendChild(connectionStringElement);
             }
             catch { Console.WriteLine("ERROR: saving ConnectionString"); throw; }
             doc.Save(path);

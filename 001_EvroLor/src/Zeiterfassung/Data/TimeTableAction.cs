@@ -67,8 +67,8 @@ namespace Evrolor.Zeiterfassung.Data
 
         public Uri GetBaseUri()
         {
-            string uri = @"object/entryaction/" + Common.SerializationUtil.SerializeForUrl(ID);
-            return new UriBuilder("aze", "local", -1, uri).Uri;
+            string path = @"object/entryaction/" + Common.SerializationUtil.SerializeForUrl(ID);
+            return new UriBuilder("aze", "local", -1, path).Uri;
         }
     }
 }

@@ -100,12 +100,12 @@ namespace Evrolor.Zeiterfassung.Data
 
         public bool IsCheckInOut
         {
-            get { return ID == 0; }
+            get { return ID == CHECKIN_CHECKOUT_TYPE_VALUE; }
         }
 
         public bool IsPause
         {
-            get { return ID == 1; }
+            get { return ID == PAUSE_TYPE_VALUE; }
         }
 
         public override string ToString()

@@ -43,9 +43,9 @@ namespace Evrolor.Common.Core.Zeiterfassung
         public const int CHECKIN_CHECKOUT_TYPE_VALUE = 0;
         public const int PAUSE_TYPE_VALUE = 1;
 
-        public bool IsCheckInOut { get { return ID == 0; } }
+        public bool IsCheckInOut { get { return ID == CHECKIN_CHECKOUT_TYPE_VALUE; } }
 
-        public bool IsPause { get { return ID == 1; } }
+        public bool IsPause { get { return ID == PAUSE_TYPE_VALUE; } }
 
         #region private fields
 

@@ -134,7 +134,7 @@ namespace Evrolor.Zeiterfassung.Data.Exceptions
 
         public EvrolorException(string key, Exception exception) : base(exception.Message, exception)
         {
-            if (!(key == null))
+            if (key != null)
             {
                 ExceptionData.Add(EvroLor.Common.Core.GlobalConstants.ERROR_KEY, key);
             }
@@ -143,7 +143,7 @@ namespace Evrolor.Zeiterfassung.Data.Exceptions
         }
         public EvrolorException(string key, Exception exception, string param1) : base(exception.Message, exception)
         {
-            if (!(key == null))
+            if (key != null)
             {
                 ExceptionData.Add(EvroLor.Common.Core.GlobalConstants.ERROR_KEY, key);
             }
@@ -153,7 +153,7 @@ namespace Evrolor.Zeiterfassung.Data.Exceptions
         }
         public EvrolorException(string key, Exception exception, string param1, string param2) : base(exception.Message, exception)
         {
-            if (!(key == null))
+            if (key != null)
             {
                 ExceptionData.Add(EvroLor.Common.Core.GlobalConstants.ERROR_KEY, key);
             }
@@ -164,7 +164,7 @@ namespace Evrolor.Zeiterfassung.Data.Exceptions
         }
         public EvrolorException(string key, Exception exception, string param1, string param2, string param3) : base(exception.Message, exception)
         {
-            if (!(key == null))
+            if (key != null)
             {
                 ExceptionData.Add(EvroLor.Common.Core.GlobalConstants.ERROR_KEY, key);
             }

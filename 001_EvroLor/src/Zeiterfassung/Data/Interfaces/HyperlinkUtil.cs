@@ -8,9 +8,9 @@ namespace Evrolor.Zeiterfassung.Data.Interfaces
         public static System.Uri AddAction(this System.Uri uri, HyperlinkAction action)
         {
             var builder = new UriBuilder(uri);
-            var nv = HttpUtility.ParseQueryString(builder.Query);
-            nv["action"] = action.ToString();
-            builder.Query = nv.ToString();
+            var queryCollection = HttpUtility.ParseQueryString(builder.Query);
+            queryCollection["action"] = action.ToString();
+            builder.Query = queryCollection.ToString();
             return builder.Uri;
         }
     }
