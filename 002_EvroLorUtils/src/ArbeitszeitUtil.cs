@@ -75,17 +75,17 @@ namespace EvroLor.Utils
 							kontext.GueltigBis = DateTimeUtil.TruncateToMilliseconds(kontext.GueltigBis.Value);
 						}
 						kontext.Aktiv = (bool)reader[ZEITPROFIL_AKTIV];
-						object hColorValue = reader["vFarbe"];
+						object colorValue = reader["vFarbe"];
 
-						if (hColorValue != DBNull.Value)
+						if (colorValue != DBNull.Value)
 						{
-							kontext.vFarbe = (int)hColorValue;
+							kontext.vFarbe = (int)colorValue;
 						}
-						hColorValue = reader["hFarbe"];
+						colorValue = reader["hFarbe"];
 
-						if (hColorValue != DBNull.Value)
+						if (colorValue != DBNull.Value)
 						{
-							kontext.hFarbe = (int)hColorValue;
+							kontext.hFarbe = (int)colorValue;
 						}
 
 						kontexte.Add(kontext);
@@ -375,8 +375,7 @@ namespace EvroLor.Utils
 						if (GetNTSID && reader["ntsid"] != System.DBNull.Value)
 						{
 							Cryptor c = new Cryptor();
-							string tmp = (string)reader["ntsid"];
-							user.NTSID = c.Decrypt(tmp);
+							user.NTSID = c.Decrypt((string)reader["ntsid"]);
 						}
 
 						if (reader["defaultDeputyID"] != System.DBNull.Value)
@@ -762,8 +761,7 @@ namespace EvroLor.Utils
 							if (m != null)
 							{
 								GruppenMitarbeiter ma = new GruppenMitarbeiter(m);
-								long id = (long)reader[ZEITPROFIL_ID];
-								ma.Id = (ulong)id;
+								ma.Id = (ulong)(long)reader[ZEITPROFIL_ID];
                                 ma.GruppeId = gruppenId;
                                 ma.GueltigVon = (DateTimeOffset)reader["gueltigVon"];
                                 ma.GueltigVon = DateTimeUtil.GetStartOfDateWithOffset(ma.GueltigVon);
@@ -806,8 +804,7 @@ namespace EvroLor.Utils
 							{
 								Schicht s = new Schicht(z);
 
-								long id = (long)reader[ZEITPROFIL_ID];
-								s.Id = (ulong)id;
+								s.Id = (ulong)(long)reader[ZEITPROFIL_ID];
 								s.GruppeId = gruppenId;
 								s.GueltigVon = (DateTimeOffset)reader["gueltigVon"];
 								s.GueltigVon = DateTimeUtil.GetStartOfDateWithOffset(s.GueltigVon);
@@ -840,8 +837,7 @@ namespace EvroLor.Utils
 									s.hFarbe = (int)tmpValue;
 								}
 
-								int versatzEnde = (int)reader["versatzEnde"];
-								s.VersatzAmEnde = versatzEnde;
+								s.VersatzAmEnde = (int)reader["versatzEnde"];
 								s.Prioritaet = prioritaet;
 
 								igKontexte.Add(s);
@@ -1038,15 +1034,10 @@ namespace EvroLor.Utils
 
             if (dauer != DBNull.Value)
             {
-                var sollDauer = (int)dauer;
-                zp.Dauer = sollDauer;
+                zp.Dauer = (int)dauer;
             }
 
-            int prio = (int)reader[ZEITPROFIL_PRIORITAET];
-            zp.ZeitprofilPrio = prio;
-
-            zp.VorrangFeiertage = (bool)reader[ZEITPROFIL_VORRANG_FEIERTAGE];
-            zp.VorrangSonntag = (bool)reader[ZEITPROFIL_VORRANG_SONNTAG];
+            zp.ZeitprofilPrio = (int)reader[ZEITPROFIL_PRIORITAET];
         }
 
         public static ObservableCollection<Schicht> SchichtenErmitteln(ulong gruppenId, String connectionString)
@@ -1178,14 +1169,12 @@ namespace EvroLor.Utils
 								{
 									if (s.Pause.IstGueltig())
 									{
-										UhrzeitPaar pause = s.Pause;
-										pausen.Add(pause);
+										pausen.Add(s.Pause);
 									}
 
 									if (s.Pause2.IstGueltig())
 									{
-										UhrzeitPaar pause2 = s.Pause2;
-										pausen.Add(pause2);
+										pausen.Add(s.Pause2);
 									}
 								}
 
@@ -1219,8 +1208,7 @@ namespace EvroLor.Utils
 							}
 							else
 							{
-								decimal tmpNullWert = 0;
-								wt = tmpNullWert;
+								wt = 0;
 							}
 						}
 
@@ -1260,8 +1248,7 @@ namespace EvroLor.Utils
 					{
 						if (!wt.HasValue)
 						{
-							decimal tmpNullWert = 0;
-							wt = tmpNullWert;
+							wt = 0;
 						}
 
 						if (uhrzeiten.IstGueltig())
@@ -1298,7 +1285,7 @@ namespace EvroLor.Utils
 			{
 				ArbeitszeitDefinition arbeitsZeit = new ArbeitszeitDefinition();
 				List<ArbeitszeitDefinition> WorkDays = ErmittleArbeitszeitDefinitionFuerTagUndMitarbeiter(maId, date, connectionString);
-                WorkDays = WorkDays.OrderByDescending(x => x.ValidFrom).ToList().ToList();
+                WorkDays = WorkDays.OrderByDescending(x => x.ValidFrom).ToList();
 
                 if (WorkDays.Count > 0)
 				{
@@ -1317,14 +1304,14 @@ namespace EvroLor.Utils
 		}
 
 		/// <summary>
-		/// Prüfen ob sie Anwendenden sich auf Arbeitszeit einen Mitarbeiter bereits eine historische Arbeitszeitdefinition vorhanden ist
+		/// Prüfen, ob für einen Mitarbeiter bereits eine historische Arbeitszeitdefinition vorhanden ist
 		/// </summary>
 		/// <param name="userId"></param>
 		/// <param name="connectionString"></param>
 		/// <returns></returns>
 		public static bool HistArbeitszeitBereitsAktiviert(ulong userId, String connectionString)
 		{
-			// Hole alle aktiven Würktage
+			// Hole einen aktiven Arbeitstag mit historischer Arbeitszeitdefinition
 			string getQuery = @"SELECT TOP 1 * FROM UserWorkDay WHERE userID = @USER_ID AND aktiv = 1 AND geloescht = 0 AND HistArbeitszeitDef = 1 AND contextTyp = 0";
 
 			bool aktiv = false;
@@ -1367,7 +1354,7 @@ namespace EvroLor.Utils
 
 			List<ArbeitszeitDefinition> definitionen = null;
 			string identifier = maId + "_" + date.ToShortDateString();
-			WorkWeekDay wwWday = ArbeitszeitDefinition.TransformToWorkWeekDay(date.DayOfWeek);
+			WorkWeekDay weekDay = ArbeitszeitDefinition.TransformToWorkWeekDay(date.DayOfWeek);
 
 			if (!DBCache.Instance.AZDefinitionenDerTage.TryGetValue(identifier, out definitionen))
 			{
@@ -1381,7 +1368,7 @@ namespace EvroLor.Utils
 					cmd.Connection = conn;
 					cmd.CommandText = getQuery;
 					cmd.Parameters.Add("@USERID", SqlDbType.BigInt).Value = maId;
-					cmd.Parameters.Add("@WEEKDAYID", SqlDbType.TinyInt).Value = (byte)wwWday;
+					cmd.Parameters.Add("@WEEKDAYID", SqlDbType.TinyInt).Value = (byte)weekDay;
 					cmd.Parameters.Add("@GELOESCHT", SqlDbType.Bit).Value = false;
 					cmd.Parameters.Add("@AKTIV", SqlDbType.Bit).Value = true;
 
@@ -1405,7 +1392,7 @@ namespace EvroLor.Utils
 
 							wDefinition.Prozentual = (double)reader["prozentual"];
 							wDefinition.AbzugProzent = (int)reader["abzugProzent"];
-                            wDefinition.WeekDay = wwWday;
+                            wDefinition.WeekDay = weekDay;
 
 							definitionen.Add(wDefinition);
 						}
@@ -1438,7 +1425,6 @@ namespace EvroLor.Utils
 			cmd.CommandTimeout = MyCommandTimeout;
 			SqlConnection conn = new SqlConnection(connectionString);
 			List<ArbeitszeitDefinition> definitionen = new List<ArbeitszeitDefinition>();
-			definitionen = new List<ArbeitszeitDefinition>();
 
 			try
 			{
@@ -1522,7 +1508,7 @@ namespace EvroLor.Utils
 			ArbeitszeitDefinition arbeitsZeit = null;
 			var WorkDays = ErmittleArbeitszeitDefinitionFuerTagUndMitarbeiter(userId, workWeekDay, connectionString, true);
 			WorkDays = WorkDays.Where(x => x.HistArbeitszeitDef).ToList();
-			WorkDays = WorkDays.OrderByDescending(x => x.ValidFrom).ToList().ToList();
+			WorkDays = WorkDays.OrderByDescending(x => x.ValidFrom).ToList();
 
 			if (WorkDays.Count > 0)
 			{
@@ -1539,7 +1525,7 @@ namespace EvroLor.Utils
 			return arbeitsZeit;
 		}
 
-		public static List<ArbeitszeitDefinition> ErmittleArbeitszeitDefinitionFuerTagUndMitarbeiter(ulong maId, WorkWeekDay wwDay, String connectionString, bool HistArbeitszeitDe = false)
+		public static List<ArbeitszeitDefinition> ErmittleArbeitszeitDefinitionFuerTagUndMitarbeiter(ulong maId, WorkWeekDay wwDay, String connectionString, bool histArbeitszeitDef = false)
 		{
 			string getQuery = @"SELECT id, workTime, gueltigVon, prozentual, abzugProzent FROM UserWorkDay WHERE userID = @USERID AND weekDayID = @WEEKDAYID AND geloescht = @GELOESCHT AND aktiv = @AKTIV AND HistArbeitszeitDef =  @HITS_ARZ_DEF AND contextTyp = 0 ORDER BY gueltigVon DESC";
 
@@ -1557,7 +1543,7 @@ namespace EvroLor.Utils
 				cmd.Parameters.Add("@WEEKDAYID", SqlDbType.TinyInt).Value = (byte)wwDay;
 				cmd.Parameters.Add("@GELOESCHT", SqlDbType.Bit).Value = false;
 				cmd.Parameters.Add("@AKTIV", SqlDbType.Bit).Value = true;
-				cmd.Parameters.Add("@HITS_ARZ_DEF", SqlDbType.Bit).Value = HistArbeitszeitDe;
+				cmd.Parameters.Add("@HITS_ARZ_DEF", SqlDbType.Bit).Value = histArbeitszeitDef;
 
 				conn.Open();
 
@@ -1581,7 +1567,7 @@ namespace EvroLor.Utils
 						wDefinition.AbzugProzent = (int)reader["abzugProzent"];
 						wDefinition.userID = maId;
 						wDefinition.WeekDay = wwDay;
-						wDefinition.HistArbeitszeitDef = HistArbeitszeitDe;
+						wDefinition.HistArbeitszeitDef = histArbeitszeitDef;
 
 						definitionen.Add(wDefinition);
 					}
@@ -1703,17 +1689,17 @@ namespace EvroLor.Utils
 
 			if (vorrangFeiertage)
 			{
-				DateTime tmp4Datum;
+				DateTime feiertagDatum;
 				var anzFeiertage = new List<decimal>();
 
 				foreach (CalendarDate s in um4maFeiertage)
 				{
                     
-					tmp4Datum = s.GetHolidayValue(referenzTagAnfang.Year);
+					feiertagDatum = s.GetHolidayValue(referenzTagAnfang.Year);
 
 					if (s.IsVacationLabel.Contains("Ja") || s.IsVacationLabel.Contains("Yes"))
 					{
-						if (DateTimeUtil.IsYearMonthDaySame(tmp4Datum, referenzTagAnfang))
+						if (DateTimeUtil.IsYearMonthDaySame(feiertagDatum, referenzTagAnfang))
 						{
 							anzFeiertage.Add(s.VacationSubtractionValue);
 						}
@@ -1839,7 +1825,7 @@ namespace EvroLor.Utils
 				azZuBerechnenderWertDezimal = azZuBerechnenderWertDezimal + 0.5M;
 			}
 
-			decimal sollzeitMinutenAngepasstDezimal = (decimal)(wtSollWertMinuten * azZuBerechnenderWertDezimal);
+			decimal sollzeitMinutenAngepasstDezimal = wtSollWertMinuten * azZuBerechnenderWertDezimal;
 			TimeSpan tsSollzeitMinutenAngepasst = new TimeSpan(0, 0, (int)(Math.Floor(sollzeitMinutenAngepasstDezimal * 60M)));
 
 			tsSollzeitMinutenAngepasst = tsSollzeitMinutenAngepasst + tsSollzeitKorrektur;

@@ -43,7 +43,7 @@ namespace EvroLor.Utils
         /// <summary>5. Options: None, Once, Size, Date, Composite	</summary>
         RollingStyle,
 
-        /// <summary>The max log file size in KB. Only valid if LogRollingStyle = Size</summary>
+        /// <summary>The max log file size in bytes. Only valid if RollingStyle = Size or Composite</summary>
         RollingRuleValue,
 
         /// <summary>Options: 

@@ -11,7 +11,7 @@ namespace EvroLor.Utils
     public sealed class Logger
     {
         /// <summary>
-        /// Sync object
+        /// Singleton instance
         /// </summary>
         private static volatile Logger instance;
         private static object syncRoot = new Object();
@@ -39,7 +39,7 @@ namespace EvroLor.Utils
                             instance = new Logger();
 
                             instance.AddSetting((int)LogSetting.Active, Boolean.FalseString);
-                            instance.AddSetting((int)LogSetting.LogLevel, 4.ToString());
+                            instance.AddSetting((int)LogSetting.LogLevel, ((int)LogLevel.Error).ToString());
                             instance.AddSetting((int)LogSetting.RollingStyle, RollingStyle.Composite.ToString());
                             instance.AddSetting((int)LogSetting.RollingRuleValue, "2048000");
                         }
@@ -163,9 +163,9 @@ namespace EvroLor.Utils
             try
             {
                 bool isActiv = false;
-                string istActiv = null;
-                Settings.TryGetValue((int)LogSetting.Active, out istActiv);
-                if (istActiv != null && istActiv.Length > 0 && istActiv.Equals(bool.TrueString))
+                string activeValue = null;
+                Settings.TryGetValue((int)LogSetting.Active, out activeValue);
+                if (activeValue != null && activeValue.Length > 0 && activeValue.Equals(bool.TrueString))
                 {
                     isActiv = true;
                 }
@@ -197,13 +197,13 @@ namespace EvroLor.Utils
                         timeDef = dt.ToString(TimeFormatTyp);
                     }
 
-                    string LoggingText = "";
+                    string elapsedText = "";
                     if (!ResetMessurementTime)
                     {
                         long ms = sw.ElapsedMilliseconds;
-                        LoggingText = " (" + ms.ToString() + " ms)";
+                        elapsedText = " (" + ms.ToString() + " ms)";
                     }
-                    string logTxt = timeDef + LoggingText + " " + level.ToString().ToUpper() + " " + className + "." + methodName + ":" + line.ToString() + " - " + txt;
+                    string logTxt = timeDef + elapsedText + " " + level.ToString().ToUpper() + " " + className + "." + methodName + ":" + line.ToString() + " - " + txt;
 
                     //Bei FileLog in Datei schreiben 
                     string LogTypValue = null;
@@ -258,9 +258,9 @@ namespace EvroLor.Utils
             try
             {
                 bool isActiv = false;
-                string istActiv = null;
-                Settings.TryGetValue((int)LogSetting.Active, out istActiv);
-                if (istActiv != null && istActiv.Length > 0 && istActiv.Equals(bool.TrueString))
+                string activeValue = null;
+                Settings.TryGetValue((int)LogSetting.Active, out activeValue);
+                if (activeValue != null && activeValue.Length > 0 && activeValue.Equals(bool.TrueString))
                 {
                     isActiv = true;
                 }
@@ -403,7 +403,7 @@ namespace EvroLor.Utils
                     }
 
                     var fileInfo = new System.IO.FileInfo(newfileName);
-                    var length = (int)(logTxt.Length) * 2;  //Da pro Character 2Bytes gross
+                    var length = logTxt.Length * 2;  //Da pro Character 2Bytes gross
                     //Eine neue Datei nimmt den Eintrag immer auf
                     if (newFile || fileInfo.Length + length <= maxFileSize)
                     {

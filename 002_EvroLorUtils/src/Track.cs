@@ -12,7 +12,7 @@ namespace EvroLor.Utils
         private List<string> stack = new List<string>();
 
         /// <summary>
-        /// Erzeugt ein OpTrack mit dem ersten Eintrag auf Stacks
+        /// Erzeugt einen Track mit dem ersten Eintrag auf Stacks
         /// </summary>
         public Track(TrackEnum firstPoint)
         {
@@ -20,7 +20,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Erzeugt ein OpTrack mit dem ersten Eintrag auf Stacks
+        /// Erzeugt einen Track mit dem ersten Eintrag auf Stacks
         /// </summary>
         public Track(TrackEnum firstPoint, int CallNo)
         {
@@ -28,7 +28,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Erzeugt ein OpTrack mit dem ersten Eintrag auf Stacks inkl. der übergebenen Parameter
+        /// Erzeugt einen Track mit dem ersten Eintrag auf Stacks inkl. der übergebenen Parameter
         /// </summary>
         public Track(TrackEnum firstPoint, string parameter)
         {
@@ -36,7 +36,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Erzeugt ein OpTrack mit dem ersten Eintrag auf Stacks inkl. der übergebenen Parameter
+        /// Erzeugt einen Track mit dem ersten Eintrag auf Stacks inkl. der übergebenen Parameter
         /// </summary>
         public Track(TrackEnum firstPoint, int CallNo, string parameter)
         {
@@ -44,7 +44,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Fügt point vor des letzten Eintrages im Stack ein.
+        /// Fügt point nach dem letzten Eintrag im Stack an.
         /// </summary>
         public void Add(TrackEnum point)
         {
@@ -52,7 +52,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Fügt point vor des letzten Eintrages im Stack ein.
+        /// Fügt point nach dem letzten Eintrag im Stack an.
         /// </summary>
         public void Add(TrackEnum point, int CallNo)
         {
@@ -60,7 +60,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Fügt point vor des letzten Eintrages im Stack ein inkl. der übergebenen Parameter.
+        /// Fügt point nach dem letzten Eintrag im Stack an inkl. der übergebenen Parameter.
         /// </summary>
         public void Add(TrackEnum point, string parameter)
         {
@@ -68,7 +68,7 @@ namespace EvroLor.Utils
         }
 
         /// <summary>
-        /// Fügt point vor des letzten Eintrages im Stack ein inkl. der übergebenen Parameter.
+        /// Fügt point nach dem letzten Eintrag im Stack an inkl. der übergebenen Parameter.
         /// </summary>
         public void Add(TrackEnum point, int CallNo, string parameter)
         {
@@ -110,7 +110,7 @@ namespace EvroLor.Utils
             String result = string.Empty;
             foreach (string p in stack)
             {
-                result += p.ToString() + "; ";
+                result += p + "; ";
             }
             return result;
         }
@@ -276,7 +276,7 @@ namespace EvroLor.Utils
             static public bool UpdateList(UInt64 calendarEntryID, string calEntryChange)
             {
                 Data.BL.CalendarEntryChangeWithEntryChangeTypeManager manager = new CalendarEntryChangeWithEntryChangeTypeManager();
-                if (calEntryChange != null && calEntryChange == "CANCELATION")
+                if (calEntryChange != null && calEntryChange == CalendarEntryStatus.CANCELATION)
                 {
                     manager.Remove(calendarEntryID);
                 }
