@@ -23,31 +23,31 @@ namespace EvroLor.Utils.Calculation
             List<CalculationWork> workList = new List<CalculationWork>();
             try
             {
-                var dt = Contect.OpenCommand(string.Format(SQL_SELECT_CALCULATIONWORKS_ALL, (int)status)).CreateDataReader();
+                var reader = Contect.OpenCommand(string.Format(SQL_SELECT_CALCULATIONWORKS_ALL, (int)status)).CreateDataReader();
                 bool deleteZeBerechnung = false;
 
-                if (dt.HasRows)
+                if (reader.HasRows)
                 {
-                    while (dt.Read())
+                    while (reader.Read())
                     {
-                        if ((int)dt["calculationTyp"] == 1)
+                        if ((int)reader["calculationTyp"] == (int)CalculationTyp.NichtAbgeschlMonate)
                         {
                             deleteZeBerechnung = true;
                         }
                         else
                         {
                             CalculationWork work = new CalculationWork();
-                            work.workId = (ulong)(long)dt["workId"];
-                            work.typ = (int)dt["calculationTyp"];
-                            if (dt["start"] != DBNull.Value)
+                            work.workId = (ulong)(long)reader["workId"];
+                            work.typ = (int)reader["calculationTyp"];
+                            if (reader["start"] != DBNull.Value)
                             {
-                                work.start = (DateTime)dt["start"];
+                                work.start = (DateTime)reader["start"];
                             }
                             else
                             {
                                 work.start = null;
                             }
-                            work.userid = (ulong)(long)dt["userID"];
+                            work.userid = (ulong)(long)reader["userID"];
                             work.status = status;
                             workList.Add(work);
                         }
@@ -55,7 +55,7 @@ namespace EvroLor.Utils.Calculation
                 }
                 if (deleteZeBerechnung)
                 {
-                    DeleteTyp(1);
+                    DeleteTyp((int)CalculationTyp.NichtAbgeschlMonate);
                 }
             }
 

@@ -19,7 +19,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 try
                 {
-                    string sqlStatement = string.Format("Select organisationalUnitID,organisationalUnitName FROM OrganisationalUnit");
+                    string sqlStatement = "Select organisationalUnitID,organisationalUnitName FROM OrganisationalUnit";
 
                     _cacheList = new List<AbteilungEx>();
 

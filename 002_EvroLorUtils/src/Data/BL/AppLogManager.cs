@@ -53,7 +53,6 @@ namespace EvroLor.Utils.Data.BL
 
                     logsChecking = true;
                 }
-                return;
 
             }
         }
@@ -102,8 +101,8 @@ namespace EvroLor.Utils.Data.BL
         {
             if (altDays == 0) return;
             string logFilePath = "";
-            string fileGet;
-            string[] dummy;
+            string fileName;
+            string[] nameParts;
 
             DateTime actDate = DateTime.Now.Date;
             DateTime fileDate;
@@ -126,14 +125,14 @@ namespace EvroLor.Utils.Data.BL
             deleteDate = actDate.AddDays(-altDays);
             foreach (FileInfo fi in inhalt)
             {
-                fileGet = fi.Name;
-                dummy = fileGet.Split(new[] { '_' });
-                if (dummy.Length > 1)
+                fileName = fi.Name;
+                nameParts = fileName.Split(new[] { '_' });
+                if (nameParts.Length > 1)
                 {
 
-                    if (DateTime.TryParse(dummy[1], out fileDate))
+                    if (DateTime.TryParse(nameParts[1], out fileDate))
                     {
-                        if (fileDate < deleteDate && ExeName == dummy[0])
+                        if (fileDate < deleteDate && ExeName == nameParts[0])
                         {
                             File.Delete(Path.Combine(logFilePath, fi.Name));
                         }
@@ -320,10 +319,10 @@ namespace EvroLor.Utils.Data.BL
                 if (!Directory.Exists(logFilePath))
                     Directory.CreateDirectory(logFilePath);
 
-                string pathToTheGoddamnLogFile = Path.Combine(logFilePath, ExeName + "_" + actualDate + "_Log.txt");
-                if (!File.Exists(pathToTheGoddamnLogFile))
+                string logFile = Path.Combine(logFilePath, ExeName + "_" + actualDate + "_Log.txt");
+                if (!File.Exists(logFile))
                 {
-                    using (StreamWriter sw = File.AppendText(pathToTheGoddamnLogFile))
+                    using (StreamWriter sw = File.AppendText(logFile))
                     {
                         sw.WriteLine("TEST");
                         sw.Flush();
@@ -332,7 +331,7 @@ namespace EvroLor.Utils.Data.BL
                 }
                 try
                 {
-                    using (StreamWriter sw = File.AppendText(pathToTheGoddamnLogFile))
+                    using (StreamWriter sw = File.AppendText(logFile))
                     {
                         sw.WriteLine(String.Format("{0} {1} {2} {3}", DateTime.Now, UserName, message.ToStringOrDefault(), stackTrace.ToStringOrDefault().Replace("'", " ")));
                         sw.Close();
@@ -456,7 +455,7 @@ namespace EvroLor.Utils.Data.BL
             try
             {
                 commandGet.Connection = connection;
-                commandGet.CommandText = commandGet.CommandText = sqlCommandGet;
+                commandGet.CommandText = sqlCommandGet;
                 connection.Open();
 
                 SqlDataReader rs;
@@ -503,7 +502,7 @@ namespace EvroLor.Utils.Data.BL
             try
             {
                 commandGet.Connection = connection;
-                commandGet.CommandText = commandGet.CommandText = sqlCommandGet;
+                commandGet.CommandText = sqlCommandGet;
                 connection.Open();
 
                 SqlDataReader rs;
@@ -559,7 +558,7 @@ namespace EvroLor.Utils.Data.BL
         public static List<LogData> GetLogsFromJob(int jobId)
         {
             string sqlCommandGet = "SELECT * FROM LogData WHERE kontextSubTyp = @JOB_ID";
-            List<LogData> lDatasList = new List<LogData>();
+            List<LogData> logDataList = new List<LogData>();
 
             SqlCommand commandGet = new SqlCommand();
             SqlConnection connection = new SqlConnection(Contect.ConnectionString);
@@ -589,7 +588,7 @@ namespace EvroLor.Utils.Data.BL
                         logEntry.StackTrace = (string)rs["stackTrace"];
                         logEntry.Version = (string)rs["version"];
                         logEntry.TimeStamp = (DateTime)rs["timeStamp"];
-                        lDatasList.Add(logEntry);
+                        logDataList.Add(logEntry);
                     }
                 }
             }
@@ -602,19 +601,16 @@ namespace EvroLor.Utils.Data.BL
                 connection.Close();
             }
 
-            lDatasList = lDatasList.OrderByDescending(x => x.LogdId).ToList();
+            logDataList = logDataList.OrderByDescending(x => x.LogdId).ToList();
 
-            return lDatasList;
+            return logDataList;
         }
 
         //Holt alle Log Daten die nach einem angegebenen Datum erstellt wurden. Und in nach den il Ausfiltern.
         public static List<LogData> GetLogs(DateTimeOffset startTime, bool errorShov, bool infoShov, bool important)
         {
-            //Holt alle Log Daten die nach einem angegebenen Datum erstellt wurden.
             string sqlCommandGet = "SELECT * FROM LogData WHERE timeStamp >= @TIME_STAMP ORDER BY timeStamp";
-            List<LogData> lDatasList = new List<LogData>();
-
-            //Holt alle Log Daten die nach einem angegebenen Datum erstellt wurden. Und in nach den il Ausfiltern.
+            List<LogData> logDataList = new List<LogData>();
 
             using (SqlConnection connection = new SqlConnection(Contect.ConnectionString))
             using (SqlCommand commandGet = new SqlCommand(sqlCommandGet, connection))
@@ -646,7 +642,7 @@ namespace EvroLor.Utils.Data.BL
                                 logEntry.StackTrace = (string)rs["stackTrace"];
                                 logEntry.Version = (string)rs["version"];
                                 logEntry.TimeStamp = (DateTime)rs["timeStamp"];
-                                lDatasList.Add(logEntry);
+                                logDataList.Add(logEntry);
                             }
                         }
                     }
@@ -657,7 +653,7 @@ namespace EvroLor.Utils.Data.BL
                 }
             }
 
-            return lDatasList;
+            return logDataList;
         }
 
         /// <summary>
@@ -676,7 +672,7 @@ namespace EvroLor.Utils.Data.BL
             try
             {
                 commandGet.Connection = connection;
-                commandGet.CommandText = commandGet.CommandText = sqlCommandGet;
+                commandGet.CommandText = sqlCommandGet;
                 commandGet.Parameters.Add("@ERSTELLT", SqlDbType.DateTime).Value = deleteDate;
 
                 connection.Open();
@@ -688,14 +684,14 @@ namespace EvroLor.Utils.Data.BL
                 {
                     while (rs.Read())
                     {
-                        object synCountNull = rs["logCount"];
-                        if (synCountNull == null || synCountNull == DBNull.Value)
+                        object logCountNull = rs["logCount"];
+                        if (logCountNull == null || logCountNull == DBNull.Value)
                         {
                             break;
                         }
                         else
                         {
-                            logsCount = (int)synCountNull;
+                            logsCount = (int)logCountNull;
                         }
 
 
@@ -727,7 +723,7 @@ namespace EvroLor.Utils.Data.BL
             try
             {
                 commandGet.Connection = connection;
-                commandGet.CommandText = commandGet.CommandText = sqlCommandGet;
+                commandGet.CommandText = sqlCommandGet;
                 connection.Open();
 
                 SqlDataReader rs;
@@ -783,13 +779,13 @@ namespace EvroLor.Utils.Data.BL
 
                 if (lastClean < DateTime.Now.Date)
                 {
-                    int vorhandenLogs = GetSyncServiceSettings(SyncSettingsTyp.Maintenance).ToInt(SyncSettingsEnum.Global_LogDeleteDays, 30);
+                    int logDeleteDays = GetSyncServiceSettings(SyncSettingsTyp.Maintenance).ToInt(SyncSettingsEnum.Global_LogDeleteDays, 30);
 
                     /* Checken ob noch alte Log dateien vorhanden sind.*/
-                    int logCount = GetCountOlderThan(vorhandenLogs);
+                    int logCount = GetCountOlderThan(logDeleteDays);
                     if (logCount > 0)
                     {
-                        if (DeleteLogsOlderThan(vorhandenLogs))
+                        if (DeleteLogsOlderThan(logDeleteDays))
                             Info($"{logCount} alte Logdateien gelöscht");
                     }
                 }
@@ -929,9 +925,9 @@ namespace EvroLor.Utils.Data.BL
                 if (string.IsNullOrWhiteSpace(logFileName))
                     return;
 
-                string sqlCommandDelete = "DBCC SHRINKFILE (\"" + logFileName.Replace("\"", "\"\"") + "\")";
+                string sqlCommandShrink = "DBCC SHRINKFILE (\"" + logFileName.Replace("\"", "\"\"") + "\")";
 
-                commandGet.CommandText = sqlCommandDelete;
+                commandGet.CommandText = sqlCommandShrink;
                 commandGet.Parameters.Clear();
                 commandGet.ExecuteNonQuery();
 

@@ -23,7 +23,7 @@ namespace EvroLor.Utils.Data.BL
 				try
 				{
 					string caption = string.Empty;
-					var query = string.Format(DAL.Contect.CalendarEntryTypePrio());
+					var query = DAL.Contect.CalendarEntryTypePrio();
 
 					_cacheList =  new List<CalendarEntryTypePrio>();
 

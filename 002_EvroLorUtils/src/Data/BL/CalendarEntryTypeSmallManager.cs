@@ -20,7 +20,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 try
                 {
-                    string sqlStatement = string.Format("SELECT calendarEntryTypeID, calendarEntryType FROM CalendarEntryType");
+                    string sqlStatement = "SELECT calendarEntryTypeID, calendarEntryType FROM CalendarEntryType";
 
                     _cacheList = new List<CalendarEntryTypeSmall>();
 

@@ -169,7 +169,7 @@ namespace EvroLor.Utils.Data.BL
 
             if (_CacheHasList is null) { AppLogManager.Error("ERROR, CacheHasList is leer", LogAppModul.Null); return result; }
 
-            List<UserHasDateList> hasList = _CacheHasList.FindAll(d => d.dateListID == datelist.DateListID).ToList();
+            List<UserHasDateList> hasList = _CacheHasList.FindAll(d => d.dateListID == datelist.DateListID);
             foreach (UserHasDateList has in hasList)
             {
                 if (has.isLeader)

@@ -131,7 +131,7 @@ namespace EvroLor.Utils.Data.BL
             {
                 try
                 {
-                    string sqlStatement = string.Format("SELECT parameter, value FROM dbo.GlobalDefaults");
+                    string sqlStatement = "SELECT parameter, value FROM dbo.GlobalDefaults";
 
                     _cacheList = new List<GlobalParameter>();
 

@@ -26,8 +26,6 @@ namespace EvroLor.Utils.Data.BL
 
 			GetItem(parameter);
 
-			GetItem(parameter);
-
 			if (parameter == "DATACACHE")
 			{
 				_dataCacheOnOff = (value == "1");

@@ -228,11 +228,11 @@ namespace EvroLor.Utils.Data.BL
             return data;
         }
 
-        private static TimeSpan test_2;
-        private static TimeSpan test_3;
-        private static TimeSpan test_4;
-        private static TimeSpan test_5;
-        private static TimeSpan test_6;
+        private static TimeSpan _elapsedSplitPeriod;
+        private static TimeSpan _elapsedBeforeShadow;
+        private static TimeSpan _elapsedInShadow;
+        private static TimeSpan _elapsedAfterShadow;
+        private static TimeSpan _elapsedWithoutShadow;
 
         private static List<WorkDayShadow> localCache;
         private static bool workWithLocalCache;
@@ -260,7 +260,7 @@ namespace EvroLor.Utils.Data.BL
             if (IsShadowTabelleAktiviert() && ShadowTabelleIsON())
             {
                 DateTime? fromDatum_Non = null, toDatum_Ist = null,
-                    fromDatum_Ist = null, toDatum_Non = null, fromDatum_non2 = null, toDatum_non2 = null;
+                    fromDatum_Ist = null, toDatum_Non = null, fromDatum_Non2 = null, toDatum_Non2 = null;
 
                 if (startDate >= ShadowTabelleStartDate())
                 {
@@ -274,13 +274,13 @@ namespace EvroLor.Utils.Data.BL
                         fromDatum_Ist = startDate;
                         toDatum_Ist = ShadowTabelleEndDate();
 
-                        fromDatum_non2 = ShadowTabelleEndDate().Value.AddDays(1);
-                        toDatum_non2 = endDate;
+                        fromDatum_Non2 = ShadowTabelleEndDate().Value.AddDays(1);
+                        toDatum_Non2 = endDate;
                     }
                     else
                     {
-                        fromDatum_non2 = startDate;
-                        toDatum_non2 = endDate;
+                        fromDatum_Non2 = startDate;
+                        toDatum_Non2 = endDate;
                     }
                 }
                 else if (endDate >= ShadowTabelleStartDate())
@@ -301,8 +301,8 @@ namespace EvroLor.Utils.Data.BL
                         fromDatum_Non = startDate;
                         toDatum_Non = ShadowTabelleStartDate().Value.AddDays(-1);
 
-                        fromDatum_non2 = ShadowTabelleEndDate().Value.AddDays(1);
-                        toDatum_non2 = endDate;
+                        fromDatum_Non2 = ShadowTabelleEndDate().Value.AddDays(1);
+                        toDatum_Non2 = endDate;
                     }
                 }
                 else
@@ -311,7 +311,7 @@ namespace EvroLor.Utils.Data.BL
                     toDatum_Non = endDate;
                 }
 
-                test_2 += (DateTime.Now - now);
+                _elapsedSplitPeriod += (DateTime.Now - now);
 
                 now = DateTime.Now;
 
@@ -334,7 +334,7 @@ namespace EvroLor.Utils.Data.BL
                     }
                 }
 
-                test_3 += (DateTime.Now - now);
+                _elapsedBeforeShadow += (DateTime.Now - now);
 
                 now = DateTime.Now;
 
@@ -381,29 +381,29 @@ namespace EvroLor.Utils.Data.BL
                     }
                 }
 
-                test_4 += (DateTime.Now - now);
+                _elapsedInShadow += (DateTime.Now - now);
 
                 now = DateTime.Now;
 
-                if (fromDatum_non2 != null)
+                if (fromDatum_Non2 != null)
                 {
                     if (user.IstHistorischeArbeitszeitAktiv)
                     {
-                        for (DateTime date = fromDatum_non2.Value; date <= toDatum_non2.Value; date = date.AddDays(1))
+                        for (DateTime date = fromDatum_Non2.Value; date <= toDatum_Non2.Value; date = date.AddDays(1))
                         {
                             dic.Add(date, ErmittleIsArbeitTag(user.ID, date));
                         }
                     }
                     else
                     {
-                        for (DateTime date = fromDatum_non2.Value; date <= toDatum_non2.Value; date = date.AddDays(1))
+                        for (DateTime date = fromDatum_Non2.Value; date <= toDatum_Non2.Value; date = date.AddDays(1))
                         {
                             dic.Add(date, user.IsWorkDay(date.DayOfWeek));
                         }
                     }
                 }
 
-                test_5 += (DateTime.Now - now);
+                _elapsedAfterShadow += (DateTime.Now - now);
             }
             else
             {
@@ -427,7 +427,7 @@ namespace EvroLor.Utils.Data.BL
                     }
                 }
 
-                test_6 += (DateTime.Now - now);
+                _elapsedWithoutShadow += (DateTime.Now - now);
             }
             return dic;
         }
@@ -441,7 +441,6 @@ namespace EvroLor.Utils.Data.BL
 
             System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Contect.ConnectionString);
             string dbCom = "SELECT id, userID, workTime, weekDayID, gueltigVon, prozentual, HistArbeitszeitDef, abzugProzent FROM UserWorkDay WHERE userID = @USERID AND geloescht = @GELOESCHT AND aktiv = @AKTIV AND contextTyp = 0";
-            arbeitszeit = new List<ArbeitszeitDefinition>();
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.CommandTimeout = 300;
             try
@@ -458,25 +457,25 @@ namespace EvroLor.Utils.Data.BL
                 {
                     while (dr.Read())
                     {
-                        ArbeitszeitDefinition zus = new ArbeitszeitDefinition();
-                        zus.Id = (ulong)(long)dr["id"];
-                        zus.WorkTime = (int)dr["workTime"] / 60.0;
+                        ArbeitszeitDefinition definition = new ArbeitszeitDefinition();
+                        definition.Id = (ulong)(long)dr["id"];
+                        definition.WorkTime = (int)dr["workTime"] / 60.0;
 
                         if (dr["gueltigVon"] != DBNull.Value)
                         {
-                            zus.ValidFrom = ((DateTimeOffset)dr["gueltigVon"]).DateTime;
+                            definition.ValidFrom = ((DateTimeOffset)dr["gueltigVon"]).DateTime;
                         }
-                        zus.Prozentual = (double)dr["prozentual"];
+                        definition.Prozentual = (double)dr["prozentual"];
 
-                        zus.WeekDay = (WorkWeekDay)(byte)dr["weekDayID"];
+                        definition.WeekDay = (WorkWeekDay)(byte)dr["weekDayID"];
 
-                        zus.HistArbeitszeitDef = (bool)dr["HistArbeitszeitDef"];
+                        definition.HistArbeitszeitDef = (bool)dr["HistArbeitszeitDef"];
 
-                        zus.AbzugProzent = (int)dr["abzugProzent"];
+                        definition.AbzugProzent = (int)dr["abzugProzent"];
 
-                        zus.userID = dr["userID"].ToULongOrDefault();
+                        definition.userID = dr["userID"].ToULongOrDefault();
 
-                        arbeitszeit.Add(zus);
+                        arbeitszeit.Add(definition);
                     }
                 }
                 if (!dr.IsClosed)
@@ -494,7 +493,7 @@ namespace EvroLor.Utils.Data.BL
                 connection.Close();
             }
 
-            arbeitszeit = new List<ArbeitszeitDefinition>(arbeitszeit.OrderByDescending(x => x.ValidFrom).ToList());
+            arbeitszeit = arbeitszeit.OrderByDescending(x => x.ValidFrom).ToList();
 
             return arbeitszeit;
         }
@@ -515,7 +514,6 @@ namespace EvroLor.Utils.Data.BL
 
             System.Data.SqlClient.SqlConnection connection = new System.Data.SqlClient.SqlConnection(Contect.ConnectionString);
             string dbCom = "SELECT id, userID, workTime, weekDayID, gueltigVon, prozentual, HistArbeitszeitDef, abzugProzent FROM UserWorkDay WHERE geloescht = @GELOESCHT AND aktiv = @AKTIV AND contextTyp = 0";
-            arbeitszeit = new List<ArbeitszeitDefinition>();
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
             cmd.CommandTimeout = 300;
             try
@@ -531,23 +529,23 @@ namespace EvroLor.Utils.Data.BL
                 {
                     while (dr.Read())
                     {
-                        ArbeitszeitDefinition zus = new ArbeitszeitDefinition();
-                        zus.Id = (ulong)(long)dr["id"];
-                        zus.WorkTime = (int)dr["workTime"] / 60.0;
+                        ArbeitszeitDefinition definition = new ArbeitszeitDefinition();
+                        definition.Id = (ulong)(long)dr["id"];
+                        definition.WorkTime = (int)dr["workTime"] / 60.0;
 
                         if (dr["gueltigVon"] != DBNull.Value)
                         {
-                            zus.ValidFrom = ((DateTimeOffset)dr["gueltigVon"]).DateTime;
+                            definition.ValidFrom = ((DateTimeOffset)dr["gueltigVon"]).DateTime;
                         }
-                        zus.Prozentual = (double)dr["prozentual"];
-                        zus.AbzugProzent = (int)dr["abzugProzent"];
+                        definition.Prozentual = (double)dr["prozentual"];
+                        definition.AbzugProzent = (int)dr["abzugProzent"];
 
-                        zus.WeekDay = (WorkWeekDay)(byte)dr["weekDayID"];
+                        definition.WeekDay = (WorkWeekDay)(byte)dr["weekDayID"];
 
-                        zus.HistArbeitszeitDef = (bool)dr["HistArbeitszeitDef"];
-                        zus.userID = dr["userID"].ToULongOrDefault();
+                        definition.HistArbeitszeitDef = (bool)dr["HistArbeitszeitDef"];
+                        definition.userID = dr["userID"].ToULongOrDefault();
 
-                        arbeitszeit.Add(zus);
+                        arbeitszeit.Add(definition);
                     }
                 }
                 if (!dr.IsClosed)
@@ -565,7 +563,7 @@ namespace EvroLor.Utils.Data.BL
                 connection.Close();
             }
 
-            arbeitszeit = new List<ArbeitszeitDefinition>(arbeitszeit.OrderByDescending(x => x.ValidFrom).ToList());
+            arbeitszeit = arbeitszeit.OrderByDescending(x => x.ValidFrom).ToList();
 
             return arbeitszeit;
         }

@@ -21,7 +21,7 @@ namespace EvroLor.Utils.Data.BL
 				query = "INSERT INTO OrganisationalUnit_has_User (organisationalUnitID,userID,unitUserLevelID,unitUserTypeID,priority) " +
 					String.Format("values(0,{0},2,'{1}',0)", userId, (UnitUserTypeId ?? string.Empty).Replace("'", "''"));
 
-				DataTableReader reader = DAL.Contect.OpenCommand(query).CreateDataReader();
+				DAL.Contect.OpenCommand(query);
 				return true;
 			}
 			catch (Exception ex)

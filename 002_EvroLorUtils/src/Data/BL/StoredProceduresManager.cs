@@ -237,7 +237,7 @@ namespace EvroLor.Utils.Data.BL
         }
 
         /// <summary>
-        /// Alle Benutzer laden
+        /// Einen Benutzer laden
         /// </summary>
         /// <param name="userId">ID des Benutzers</param>
         /// <param name="language">Sprache die geladen wird</param>
@@ -357,19 +357,18 @@ namespace EvroLor.Utils.Data.BL
         /// <returns>null: falls Fehler aufgetreten ist, true oder false, je nachdem ob bearbeitet werden konnte. false nur falls Fehler aufgetreten ist.</returns>
         public static bool? SetVacationExpiryDate(ulong userId, int year, DateTime? vacationExpiryDate)
         {
-            bool exitsts = false;
+            bool exists = false;
             SqlConnection conn = new SqlConnection(Contect.ConnectionString);
             try
             {
                 var query = "SELECT * FROM VacationLimit WHERE userID = @userID AND vacationYear = @year";
                 var cmd = new SqlCommand(query, conn) { CommandTimeout = 300 };
-                var tbl = new DataTable();
                 cmd.Parameters.Add("@userID", SqlDbType.BigInt).Value = userId;
                 cmd.Parameters.Add("@year", SqlDbType.Int).Value = year;
                 conn.Open();
                 if (cmd.ExecuteReader().HasRows)
                 {
-                    exitsts = true;
+                    exists = true;
                 }
             }
             catch (Exception ex)
@@ -384,7 +383,7 @@ namespace EvroLor.Utils.Data.BL
             SqlConnection conn2 = new SqlConnection(Contect.ConnectionString);
             try
             {
-                if (exitsts)
+                if (exists)
                 {
                     var query = GetMetaQuery("SetVacationExpiryDate.sql");
 
@@ -446,7 +445,6 @@ namespace EvroLor.Utils.Data.BL
                 var cmd = new SqlCommand(query, conn) { CommandTimeout = 300 };
                 cmd.Parameters.Add("@userID", SqlDbType.BigInt).Value = userId;
                 cmd.Parameters.Add("@year", SqlDbType.Int).Value = year;
-                var tbl = new DataTable();
                 conn.Open();
                 var sqlReader = cmd.ExecuteReader();
                 if (sqlReader.HasRows)
@@ -484,7 +482,6 @@ namespace EvroLor.Utils.Data.BL
             {
                 var cmd = new SqlCommand(query, conn) { CommandTimeout = 300 };
                 cmd.Parameters.Add("@userID", SqlDbType.BigInt).Value = userId;
-                var tbl = new DataTable();
                 conn.Open();
                 var sqlReader = cmd.ExecuteReader();
                 if (sqlReader.HasRows)
@@ -756,7 +753,7 @@ namespace EvroLor.Utils.Data.BL
         /// <param name="userId">Systemschlüssel des Benutzers</param>
         /// <param name="startDate">Anfangsdatum d. Zeitintervals</param>
         /// <param name="endDate">Endedatum d. Zeitintervals</param>
-        /// <returns>ein DataTable array</returns>
+        /// <returns>eine DataTable</returns>
         public static DataTable GetOvertimeEntriesOfUser(string language, ulong userId, DateTime startDate, DateTime endDate)
         {
             DataTable result = new DataTable();
@@ -794,7 +791,7 @@ namespace EvroLor.Utils.Data.BL
         /// <param name="userIDs">Systemschlüssel der Benutzers</param>
         /// <param name="startDate">Anfangsdatum d. Zeitintervals</param>
         /// <param name="endDate">Endedatum d. Zeitintervals</param>
-        /// <returns>ein DataTable array</returns>
+        /// <returns>eine DataTable</returns>
         public static DataTable GetOvertimeEntriesOfUsers(string language, string userIDs, DateTime startDate, DateTime endDate)
         {
             DataTable result = new DataTable();
@@ -834,7 +831,7 @@ namespace EvroLor.Utils.Data.BL
         /// <param name="endDate">Endedatum d. Zeitintervals</param>
         /// <param name="loggedUserId">Systemschlüssel d. am System angemeldeten Benutzers</param>
         /// <param name="loadInvisibles">true wenn auch Unsichtbare zurückgegeben werden sollen</param>
-        /// <returns>ein DataTable array</returns>
+        /// <returns>eine DataTable</returns>
         public static DataTable GetEntriesForCurrentView(string language, string userIDs, DateTime startDate, DateTime endDate, ulong loggedUserId, bool loadInvisibles)
         {
             DataTable result = new DataTable();
@@ -1046,11 +1043,11 @@ namespace EvroLor.Utils.Data.BL
             try
             {
                 ulong calEntryId = 0;
-                bool reverseActionLink = false;
+                bool showActionLinks = false;
                 if (msg.CalEntry != null)
                 {
                     calEntryId = msg.CalEntry.ID;
-                    reverseActionLink = msg.ShowActionLinks;
+                    showActionLinks = msg.ShowActionLinks;
                 }
                 DateTime dtNow = DateTime.Now;
 
@@ -1064,7 +1061,7 @@ namespace EvroLor.Utils.Data.BL
                 cmd.Parameters.Add("@msgSubject", SqlDbType.NVarChar).Value = msg.Subject;
                 cmd.Parameters.Add("@msgBody", SqlDbType.NText).Value = msg.Body;
                 cmd.Parameters.Add("@calendarEntryID", SqlDbType.BigInt).Value = calEntryId;
-                cmd.Parameters.Add("@showActionLinks", SqlDbType.Bit).Value = reverseActionLink;
+                cmd.Parameters.Add("@showActionLinks", SqlDbType.Bit).Value = showActionLinks;
                 cmd.Parameters.Add("@firstEntryId", SqlDbType.BigInt).Value = msg.firstEntryId;
 
 

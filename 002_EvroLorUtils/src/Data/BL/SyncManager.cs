@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Windows.Controls;
-
-using System.Windows.Media.Animation;
-using Newtonsoft.Json;
 using Evrolor.Common;
 using EvroLor.Utils.SyncService;
 using EvroLor.Utils.Data.DAL;
@@ -51,18 +47,18 @@ namespace EvroLor.Utils.Data.BL
                  return now;
               }
 
-            SqlConnection connection1 = new SqlConnection(Contect.ConnectionString);
-            string cmdText1 = "SELECT SYSDATETIMEOFFSET () AS [sqltime]";
-            SqlCommand command1 = new SqlCommand
+            SqlConnection connection = new SqlConnection(Contect.ConnectionString);
+            string cmdText = "SELECT SYSDATETIMEOFFSET () AS [sqltime]";
+            SqlCommand command = new SqlCommand
             {
                 CommandTimeout = 300
             };
             try
             {
-                command1.Connection = connection1;
-                command1.CommandText = cmdText1;
-                connection1.Open();
-                SqlDataReader reader = command1.ExecuteReader();
+                command.Connection = connection;
+                command.CommandText = cmdText;
+                connection.Open();
+                SqlDataReader reader = command.ExecuteReader();
 
                 if (reader.HasRows)
                 {
@@ -80,7 +76,7 @@ namespace EvroLor.Utils.Data.BL
             }
             finally
             {
-                connection1.Close();
+                connection.Close();
             }
 
             return now;
@@ -95,21 +91,21 @@ namespace EvroLor.Utils.Data.BL
 
             List<SyncObject> list = new List<SyncObject>();
 
-            SqlConnection connection1 = new SqlConnection(Contect.ConnectionString);
-            string cmdText1 = "SELECT * FROM SyncTimeStamps WHERE timeStamp > @TIME_STAMP";
-            SqlCommand command1 = new SqlCommand
+            SqlConnection connection = new SqlConnection(Contect.ConnectionString);
+            string cmdText = "SELECT * FROM SyncTimeStamps WHERE timeStamp > @TIME_STAMP";
+            SqlCommand command = new SqlCommand
             {
                 CommandTimeout = 300
             };
             try
             {
-                command1.Connection = connection1;
-                command1.CommandText = cmdText1;
-                command1.Parameters.Clear();
-                command1.Parameters.Add("@TIME_STAMP", System.Data.SqlDbType.DateTime).Value = lastSyncTime_CalendarEntry;
-                connection1.Open();
+                command.Connection = connection;
+                command.CommandText = cmdText;
+                command.Parameters.Clear();
+                command.Parameters.Add("@TIME_STAMP", System.Data.SqlDbType.DateTime).Value = lastSyncTime_CalendarEntry;
+                connection.Open();
 
-                SqlDataReader reader = command1.ExecuteReader();
+                SqlDataReader reader = command.ExecuteReader();
 
                 if (reader.HasRows)
                 {
@@ -138,7 +134,7 @@ namespace EvroLor.Utils.Data.BL
             }
             finally
             {
-                connection1.Close();
+                connection.Close();
             }
 
             if (list.Count > 0)
@@ -255,25 +251,25 @@ namespace EvroLor.Utils.Data.BL
 
                 if (syncObject.SubTyp.HasValue)
                 {
-                    command.Parameters.Add("@SUB_TYP", SqlDbType.Int).Value = (Int32)syncObject.SubTyp.Value;
+                    command.Parameters.Add("@SUB_TYP", SqlDbType.Int).Value = syncObject.SubTyp.Value;
                 }
 
                 connection.Open();
 
                 SqlDataReader reader = command.ExecuteReader();
-                Boolean unDort = false;
+                Boolean istDort = false;
 
                 if (reader.HasRows)
                 {
                     while (reader.Read())
                     {
-                        unDort = true;
+                        istDort = true;
                         break;
                     }
                 }
                 reader.Close();
                 //---
-                if (unDort)
+                if (istDort)
                 {
                     if (syncObject.SubTyp.HasValue)
                     {
@@ -302,7 +298,7 @@ namespace EvroLor.Utils.Data.BL
 
                 if (syncObject.SubTyp.HasValue)
                 {
-                    command.Parameters.Add("@SUB_TYP", SqlDbType.Int).Value = (Int32)syncObject.SubTyp.Value;
+                    command.Parameters.Add("@SUB_TYP", SqlDbType.Int).Value = syncObject.SubTyp.Value;
                 }
 
                 command.Parameters.Add("@TIMESTAMP", SqlDbType.DateTime).Value = SyncManager.GetSQLTime().DateTime;
@@ -365,11 +361,11 @@ namespace EvroLor.Utils.Data.BL
                 }
 
                 command.Parameters.Add("@NAME", SqlDbType.VarChar).Value = newJob.Name;
-                command.Parameters.Add("@STATUS", SqlDbType.Int).Value = (Int32)newJob.Status;
-                command.Parameters.Add("@JOB_TYP", SqlDbType.Int).Value = (Int32)newJob.JobTyp;
+                command.Parameters.Add("@STATUS", SqlDbType.Int).Value = newJob.Status;
+                command.Parameters.Add("@JOB_TYP", SqlDbType.Int).Value = newJob.JobTyp;
                 command.Parameters.Add("@CONTEXT_TYP", SqlDbType.Int).Value = newJob.ContextTyp;
-                command.Parameters.Add("@INTERVAL", SqlDbType.Int).Value = (Int32)newJob.IntervalDaten.Interval;
-                command.Parameters.Add("@FILE_TYP", SqlDbType.Int).Value = (Int32)newJob.FileTyp;
+                command.Parameters.Add("@INTERVAL", SqlDbType.Int).Value = newJob.IntervalDaten.Interval;
+                command.Parameters.Add("@FILE_TYP", SqlDbType.Int).Value = newJob.FileTyp;
                 command.Parameters.Add("@IST_NUR_EINMAL", SqlDbType.Bit).Value = newJob.IstNurEinaml;
                 command.Parameters.Add("@EMAIL_ID", SqlDbType.Int).Value = newJob.EmailTemplateId;
 
@@ -451,7 +447,7 @@ namespace EvroLor.Utils.Data.BL
                         if (job.SyncJobId > 0)
                         {
                             command.Parameters.Add("@SYNC_JOB_ID", SqlDbType.Int).Value = job.SyncJobId;
-                            command.Parameters.Add("@STATUS", SqlDbType.Int).Value = (Int32)job.Status;
+                            command.Parameters.Add("@STATUS", SqlDbType.Int).Value = job.Status;
 
                             if (job.NextTermin.HasValue)
                             {
@@ -510,11 +506,9 @@ namespace EvroLor.Utils.Data.BL
                     Connection = connection
                 };
 
-                SqlParameter queryParameter1 = new SqlParameter("@TIMESTAMP", SqlDbType.DateTimeOffset) { Value = timestamp };
-                command.Parameters.Add(queryParameter1);
+                command.Parameters.Add(new SqlParameter("@TIMESTAMP", SqlDbType.DateTimeOffset) { Value = timestamp });
 
-                SqlParameter queryParameter2 = new SqlParameter("@USERID", SqlDbType.BigInt) { Value = userID };
-                command.Parameters.Add(queryParameter2);
+                command.Parameters.Add(new SqlParameter("@USERID", SqlDbType.BigInt) { Value = userID });
 
                 connection.Open();
 
@@ -566,19 +560,19 @@ namespace EvroLor.Utils.Data.BL
             {
                 _CacheList = new List<TimeSetting>();
 
-                DataTableReader ai = Contect.OpenCommand(Contect.TimeSetting(kontextID, kontextTypID), false, "").CreateDataReader();
+                DataTableReader reader = Contect.OpenCommand(Contect.TimeSetting(kontextID, kontextTypID), false, "").CreateDataReader();
 
-                if (ai.HasRows)
+                if (reader.HasRows)
                 {
-                    while (ai.Read())
+                    while (reader.Read())
                     {
-                        TimeSetting d = new TimeSetting();
-                        d.kontextTypID = ai["kontextTypID"].ToLongOrDefault();
-                        d.kontextID = ai["kontextID"].ToLongOrDefault();
-                        d.setting = ai["setting"].ToStringOrDefault();
-                        d.value = ai["value"].ToStringOrDefault();
+                        TimeSetting item = new TimeSetting();
+                        item.kontextTypID = reader["kontextTypID"].ToLongOrDefault();
+                        item.kontextID = reader["kontextID"].ToLongOrDefault();
+                        item.setting = reader["setting"].ToStringOrDefault();
+                        item.value = reader["value"].ToStringOrDefault();
 
-                        _CacheList.Add(d);
+                        _CacheList.Add(item);
                     }
                 }
             }
@@ -599,9 +593,7 @@ namespace EvroLor.Utils.Data.BL
                 GetList(kontextID, kontextTypID);
             }
 
-            Predicate<TimeSetting> predicate = x => x.setting == setting;
-
-            return _CacheList == null ? null : _CacheList.Find(predicate);
+            return _CacheList == null ? null : _CacheList.Find(x => x.setting == setting);
         }
 
         public static TimeSetting GetItem(long kontextID, long kontextTypID, string setting, bool refresh = false)
@@ -686,12 +678,12 @@ namespace EvroLor.Utils.Data.BL
 
                 SqlDataReader reader = command.ExecuteReader();
 
-                Boolean unDort = reader.HasRows;
+                Boolean istDort = reader.HasRows;
 
                 reader.Close();
 
 
-                command.CommandText = unDort ? cmdText_Update : cmdText_Hinzu;
+                command.CommandText = istDort ? cmdText_Update : cmdText_Hinzu;
 
                 command.Parameters.Clear();
                 command.Parameters.Add("@KONTEXT_TYP_ID", SqlDbType.BigInt).Value = timeSetting.kontextTypID;
@@ -700,7 +692,7 @@ namespace EvroLor.Utils.Data.BL
                 command.Parameters.Add("@VALUE", SqlDbType.VarChar).Value = timeSetting.value;
                 command.Parameters.Add("@GUELTIG_VON", SqlDbType.DateTimeOffset).Value = new DateTimeOffset(timeSetting.gueltigVon);
 
-                if (unDort)
+                if (istDort)
                 {
                     Contect.AddTrackingDataUpdate(command, 0);
                 }
@@ -728,14 +720,14 @@ namespace EvroLor.Utils.Data.BL
     {
         public static List<UserAttributeCache> GetSubList(ulong userID, bool locked, bool refresh = false)
         {
-            UserAttributeManager _UAManager = new UserAttributeManager();
-            return _UAManager.GetSubList(userID, locked, refresh);
+            UserAttributeManager manager = new UserAttributeManager();
+            return manager.GetSubList(userID, locked, refresh);
         }
 
         public static UserAttributeCache GetItem(ulong userID, bool locked)
         {
-            UserAttributeManager _UAManager = new UserAttributeManager();
-            return _UAManager.GetItem(userID, locked, false);
+            UserAttributeManager manager = new UserAttributeManager();
+            return manager.GetItem(userID, locked, false);
         }
 
         /// <summary>
@@ -746,12 +738,12 @@ namespace EvroLor.Utils.Data.BL
         /// <returns></returns>
         public static Boolean Save(ulong userId, int attributeID, string value)
         {
-            UserAttributeManager _UAManager = new UserAttributeManager();
+            UserAttributeManager manager = new UserAttributeManager();
             try
             {
                 Contect.OpenCommand(string.Format("EXEC SetUserAttribute {0}, {1} , '{2}', '{3}'", Contect.Language, userId, attributeID, (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeID).value = (value ?? "");
+                manager.GetItem(userId, attributeID).value = (value ?? "");
 
                 return true;
             }
@@ -764,12 +756,12 @@ namespace EvroLor.Utils.Data.BL
 
         public static Boolean Save(ulong userId, string attributeName, string value)
         {
-            UserAttributeManager _UAManager = new UserAttributeManager();
+            UserAttributeManager manager = new UserAttributeManager();
             try
             {
                 Contect.OpenCommand(string.Format("EXEC [SetUserAttributeByName]  {0} , '{1}', '{2}'", userId, (attributeName ?? "").Replace("'", "''"), (value ?? "").Replace("'", "''")), false, "");
 
-                _UAManager.GetItem(userId, attributeName).value = (value ?? "");
+                manager.GetItem(userId, attributeName).value = (value ?? "");
 
                 return true;
             }
@@ -782,8 +774,8 @@ namespace EvroLor.Utils.Data.BL
 
         public static void Refresh()
         {
-            UserAttributeManager _UAManager = new UserAttributeManager();
-            _UAManager.Refresh();
+            UserAttributeManager manager = new UserAttributeManager();
+            manager.Refresh();
         }
     }
 }

@@ -22,20 +22,20 @@ namespace EvroLor.Utils.Data.BL
                 {
                     string SQL_SELECT = string.Format("EXEC GetUserAttributesAll '{0}'", (Contect.Language + string.Empty).Replace("'", "''"));
                     _cacheList = new List<UserAttributeCache>();
-                    var dt = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
-                    if (dt.HasRows)
+                    var reader = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
+                    if (reader.HasRows)
                     {
-                        while (dt.Read())
+                        while (reader.Read())
                         {
                             UserAttributeCache userAttribute = new UserAttributeCache();
-                            userAttribute.userID = dt["userID"].ToULongOrDefault();
-                            userAttribute.userAttributeID = dt["userAttributeID"].ToIntOrDefault();
-                            userAttribute.locked = dt["locked"].ToBoolOrDefault();
-                            userAttribute.userAttributeName = dt["userAttributeName"].ToString();
-                            userAttribute.userAttribute = dt["userAttribute"].ToString();
-                            userAttribute.predefinedCount = dt["predefinedCount"].ToIntOrDefault();
-                            userAttribute.value = dt["value"].ToString();
-                            userAttribute.translatedValue = dt["translatedValue"].ToString();
+                            userAttribute.userID = reader["userID"].ToULongOrDefault();
+                            userAttribute.userAttributeID = reader["userAttributeID"].ToIntOrDefault();
+                            userAttribute.locked = reader["locked"].ToBoolOrDefault();
+                            userAttribute.userAttributeName = reader["userAttributeName"].ToString();
+                            userAttribute.userAttribute = reader["userAttribute"].ToString();
+                            userAttribute.predefinedCount = reader["predefinedCount"].ToIntOrDefault();
+                            userAttribute.value = reader["value"].ToString();
+                            userAttribute.translatedValue = reader["translatedValue"].ToString();
                             _cacheList.Add(userAttribute);
                         }
                     }

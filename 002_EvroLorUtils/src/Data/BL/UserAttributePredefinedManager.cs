@@ -39,16 +39,16 @@ namespace EvroLor.Utils.Data.BL
                     string SQL_SELECT = " EXEC GetUserAttributePredefinedValuesALL '" + (Contect.Language + string.Empty).Replace("'", "''") + "'";
 
                     _cacheList = new List<UserAttributePredefinedCache>();
-                    var dt = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
-                    if (dt.HasRows)
+                    var reader = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
+                    if (reader.HasRows)
                     { 
-                        while (dt.Read())
+                        while (reader.Read())
                         {
                             UserAttributePredefinedCache predefined = new UserAttributePredefinedCache();
-                            predefined.userAttributePredefindedValueId = dt["userAttributePredefinedValueID"].ToIntOrDefault();
-                            predefined.userAttributeId = dt["userAttributeID"].ToIntOrDefault();
-                            predefined.predefinedValue = dt["predefinedValue"].ToString();
-                            predefined.translatedValue = dt["translatedValue"].ToString();
+                            predefined.userAttributePredefindedValueId = reader["userAttributePredefinedValueID"].ToIntOrDefault();
+                            predefined.userAttributeId = reader["userAttributeID"].ToIntOrDefault();
+                            predefined.predefinedValue = reader["predefinedValue"].ToString();
+                            predefined.translatedValue = reader["translatedValue"].ToString();
                             _cacheList.Add(predefined);
                         }
                     }

@@ -34,17 +34,17 @@ namespace EvroLor.Utils.Data.BL
                 {
                     string SQL_SELECT = "SELECT* FROM UserSetting";
                     cacheList = new List<UserSetting>();
-                    var dt = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
-                    if (dt.HasRows)
+                    var reader = Contect.OpenCommand(SQL_SELECT).CreateDataReader();
+                    if (reader.HasRows)
                     {
-                        while (dt.Read())
+                        while (reader.Read())
                         {
-                            UserSetting userAttribute = new UserSetting();
-                            userAttribute.userID = dt["userID"].ToULongOrDefault();
-                            userAttribute.setting = dt["setting"].ToStringOrDefault();
-                            userAttribute.value = dt["value"].ToStringOrDefault();
+                            UserSetting userSetting = new UserSetting();
+                            userSetting.userID = reader["userID"].ToULongOrDefault();
+                            userSetting.setting = reader["setting"].ToStringOrDefault();
+                            userSetting.value = reader["value"].ToStringOrDefault();
 
-                            cacheList.Add(userAttribute);
+                            cacheList.Add(userSetting);
                         }
                     }
                 }
