@@ -579,7 +579,7 @@ BEGIN
 	WHERE h.organisationalUnitID = @organisationalUnitID AND h.unitUserLevelID = @unitUserLevelID
 END
 GO
--- Benutzerattribute (auch in Issue 10; beim Zusammenführen nur einmal)
+-- Benutzerattribute
 CREATE TABLE [dbo].[UserAttribute](
 	[userAttributeID] [int] IDENTITY(1,1) NOT NULL,
 	[userAttributeName] [nvarchar](100) NOT NULL,
@@ -647,8 +647,8 @@ GO
 -- ------------------------------------------------------------------------------------------------
 -- Synchronisation (Änderungsstempel, Sync-Jobs), Zeitbuchungen, Zeiteinstellungen, Benutzerattribute
 -- (SyncManager, TimeTableManagerStatic, TimeSettingManagerStatic, UserAttributeManager(Static),
--- UserAttributePredefinedManager). SyncTimeStamps und SyncJobs wie Version1300.5 sie anlegt, samt den
--- Spalten, die Version1300.5 nachträglich ergänzt. TimeTable und die Tabellen der Benutzerattribute
+-- UserAttributePredefinedManager). SyncTimeStamps und SyncJobs wie Version1300.CreateSyncData
+-- und CreateSyncJobs sie anlegen, samt den Spalten, die Version1300 nachträglich ergänzt. TimeTable und die Tabellen der Benutzerattribute
 -- stehen in Blöcken weiter oben.
 CREATE TABLE [dbo].[SyncTimeStamps](
 	[syncId] [bigint] IDENTITY(1,1) NOT NULL,

@@ -1,5 +1,5 @@
 -- SetCalendarEntryTypeV3: legt eine Kalendereintragsart an (@calendarEntryTypeID = 0) oder ändert sie und liefert ihre ID.
--- Stand nach Update2154 (neu: limitValue, limitType, notificationType und CalendarEntryClass.limitPossible); Contect.ExcuteScript("SetCalendarEntryTypeV3.sql").
+-- Stand nach Update2154 (neu: limitValue, limitType, notificationType); Contect.ExcuteScript("SetCalendarEntryTypeV3.sql").
 IF EXISTS (SELECT * FROM INFORMATION_SCHEMA.ROUTINES WHERE ROUTINE_NAME = 'SetCalendarEntryTypeV3' AND ROUTINE_TYPE = 'PROCEDURE')
 	DROP PROCEDURE [dbo].[SetCalendarEntryTypeV3]
 GO

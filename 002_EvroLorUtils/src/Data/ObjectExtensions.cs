@@ -295,7 +295,7 @@ namespace EvroLor.Utils.Data
 
             if (input != null)
             {
-                if (input.ToString() == "1" || input.ToString() == "-1") //DBNull hat den wert 1, false = 0, true = -1
+                if (input.ToString() == "1" || input.ToString() == "-1") //false = 0, true = 1 oder -1
                     iReturnValue = true;
                 else if (input.ToString() == "0")
                     iReturnValue = false;

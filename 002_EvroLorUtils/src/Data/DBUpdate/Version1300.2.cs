@@ -133,7 +133,7 @@ namespace EvroLor.Utils.Data.DBUpdate
 
                     else
                     {
-                        return false; ;
+                        return false;
                     }
                 }
 
@@ -256,7 +256,7 @@ namespace EvroLor.Utils.Data.DBUpdate
 
             String query = "SELECT * FROM DocSicherGruppe WHERE name = '" + escapedName + "'";
 
-            Int32 sicherVisiblePersonalGruppeId = 0;
+            Int32 sicherGruppeId = 0;
 
             try
             {
@@ -268,7 +268,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                 {
                     while (reader.Read())
                     {
-                        sicherVisiblePersonalGruppeId = reader["sicherGruppeId"].ToIntOrDefault();
+                        sicherGruppeId = reader["sicherGruppeId"].ToIntOrDefault();
                     }
                 }
             }
@@ -278,7 +278,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                 return false;
             }
 
-            if (sicherVisiblePersonalGruppeId == 0)
+            if (sicherGruppeId == 0)
             {
                 try
                 {
@@ -292,7 +292,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                     {
                         while (reader.Read())
                         {
-                            sicherVisiblePersonalGruppeId = reader[0].ToIntOrDefault();
+                            sicherGruppeId = reader[0].ToIntOrDefault();
                         }
                     }
                 }
@@ -303,14 +303,14 @@ namespace EvroLor.Utils.Data.DBUpdate
                 }
             }
 
-            if (sicherVisiblePersonalGruppeId == 0)
+            if (sicherGruppeId == 0)
             {
                 return false;
             }
 
-            Boolean hasUserParam = false;
+            Boolean hasUser = false;
 
-            query = String.Format("SELECT * FROM DocSicherGruppeHasUser WHERE sicherGruppeId = {0}", sicherVisiblePersonalGruppeId);
+            query = String.Format("SELECT * FROM DocSicherGruppeHasUser WHERE sicherGruppeId = {0}", sicherGruppeId);
 
             try
             {
@@ -320,7 +320,7 @@ namespace EvroLor.Utils.Data.DBUpdate
 
                 if (reader.HasRows)
                 {
-                    hasUserParam = true;
+                    hasUser = true;
                 }
             }
             catch (Exception ex)
@@ -329,11 +329,11 @@ namespace EvroLor.Utils.Data.DBUpdate
                 return false;
             }
 
-            if (!hasUserParam)
+            if (!hasUser)
             {
                 try
                 {
-                    query = String.Format("Insert into DocSicherGruppeHasUser (sicherGruppeId, userId, guid) values ({0}, 0, '')", sicherVisiblePersonalGruppeId);
+                    query = String.Format("Insert into DocSicherGruppeHasUser (sicherGruppeId, userId, guid) values ({0}, 0, '')", sicherGruppeId);
                     Contect.OpenCommand(query);
                 }
                 catch (Exception ex)
@@ -345,11 +345,11 @@ namespace EvroLor.Utils.Data.DBUpdate
 
             Boolean successResult = true;
 
-            successResult = AddDocSicherHasValue(sicherVisiblePersonalGruppeId, 0, 0, 0, true) && successResult;
-            successResult = AddDocSicherHasValue(sicherVisiblePersonalGruppeId, 1, 0, 0, true) && successResult;
-            successResult = AddDocSicherHasValue(sicherVisiblePersonalGruppeId, 2, 0, 0, true) && successResult;
-            successResult = AddDocSicherHasValue(sicherVisiblePersonalGruppeId, 3, 0, 0, true) && successResult;
-            successResult = AddDocSicherHasValue(sicherVisiblePersonalGruppeId, 4, 0, 0, true) && successResult;
+            successResult = AddDocSicherHasValue(sicherGruppeId, 0, 0, 0, true) && successResult;
+            successResult = AddDocSicherHasValue(sicherGruppeId, 1, 0, 0, true) && successResult;
+            successResult = AddDocSicherHasValue(sicherGruppeId, 2, 0, 0, true) && successResult;
+            successResult = AddDocSicherHasValue(sicherGruppeId, 3, 0, 0, true) && successResult;
+            successResult = AddDocSicherHasValue(sicherGruppeId, 4, 0, 0, true) && successResult;
 
             return successResult;
         }

@@ -187,7 +187,7 @@ namespace EvroLor.Utils.Data.DBUpdate
         /// Ueberstunden Table - Verfall, gekappt
         /// </summary>
         /// <returns></returns>
-        private static bool AddVeravallDatenToTimeUeberstunden()
+        private static bool AddVerfallDatenToTimeUeberstunden()
         {
             try
             {
@@ -747,20 +747,17 @@ namespace EvroLor.Utils.Data.DBUpdate
         /// <returns></returns>
         public static bool VerfallDatumMigration()
         {
-            string zuloeschendeObjelteIdSQLText =
+            string userIdSQLText =
                                 "SELECT userID FROM [User]";
             List<ulong> useridList = new List<ulong>();
             bool result = true;
             try
             {
-                var zuloeschendeObjelteDataTable =
-                    Contect.OpenCommand(zuloeschendeObjelteIdSQLText, false, "");
-                var reader = zuloeschendeObjelteDataTable.CreateDataReader();
+                var reader = Contect.OpenCommand(userIdSQLText, false, "").CreateDataReader();
                 if (reader.HasRows)
                 {
                     while (reader.Read())
                     {
-                        reader["userID"].ToULongOrDefault();
                         useridList.Add((ulong)(long)reader["userID"]);
                     }
                 }
@@ -865,7 +862,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                                         $"'{auszahltEntry.ShortName}', {auszahltEntry.SendEmail.FromBoolToInt()}, {auszahltEntry.RequestMode.FromBoolToInt()}, " +
                                         $"{auszahltEntry.ApprovalRequired.FromBoolToInt()}, {auszahltEntry.IgnoreVisibleALTA.FromBoolToInt()}," +
                                         $" {auszahltEntry.SortingNumber}, {auszahltEntry.prioritaet}, {auszahltEntry.IsStellvertreterAktiviert.FromBoolToInt()}," +
-                                        $" {auszahltEntry.istVerfuegbar.FromBoolToInt()}, {(int)auszahltEntry.DeputyActivation}, '{"APPLICATION"}')";
+                                        $" {auszahltEntry.istVerfuegbar.FromBoolToInt()}, {(int)auszahltEntry.DeputyActivation}, '{CalendarEntryStatus.APPLICATION}')";
                     Contect.OpenCommand(insertDataText, false, "");
                 }
                 return true;

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Data;
 using System.Threading;
-using System.Windows;
 using EvroLor.Utils.Data.BL;
 using EvroLor.Utils.Data.DAL;
 using Evrolor.Zeiterfassung.Data.Overtime;
@@ -27,8 +26,8 @@ namespace EvroLor.Utils.Data.DBUpdate
 
             try
             {
-                var reader0 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
-                if (!reader0.HasRows)
+                var reader = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
+                if (!reader.HasRows)
                 {
                     strSql = "INSERT INTO CalendarEntryType (calendarEntryType, calendarEntryClassID, calendarEntryCollisionTypeID, isAbsence, visible, planMode, multipleApproval, fullAssistantRights,  outOfOfficeEmail, doExchangeEntry, chargeValue, foreColor, backColor, calendarEntryDayTypeID, dayValue, hourValue, shortName, sendEmail, requestMode, approvalRequired, ignoreVisibleALTA, sortingNumber, prioritaet, isStellvertreterAktiviert, istVerfuegbar, deputyActivation, defaultStatus) VALUES('" + te.AbsName + "', '" + te.CalClass + "', 'OFF', 0, " +
                              $"1, 0, 0, 0, 0, 0, 0, {te.ForeColor}, {te.BackColor}, '{te.DayTypeX}', {te.DayValue}, {te.HourValue}, " +
@@ -55,10 +54,9 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 while (calendarEntry.Read())
                 {
-                    CalendarDate date = new CalendarDate();
                     string status = calendarEntry["calendarEntryChangeTypeID"].ToStringOrDefault();
-                    DateTime date0 = calendarEntry["changeDateTime"].ToDateTimeOrDefault();
-                    keyValuePairs.Add(new KeyValuePair<DateTime, string>(date0, status));
+                    DateTime changeDateTime = calendarEntry["changeDateTime"].ToDateTimeOrDefault();
+                    keyValuePairs.Add(new KeyValuePair<DateTime, string>(changeDateTime, status));
                 }
             }
             if (keyValuePairs.Count == 0)
@@ -574,28 +572,24 @@ namespace EvroLor.Utils.Data.DBUpdate
                 return false;
             }
         }
-        private static string EscapeSqlValue(string value)
+        private static bool AddCalendarEntryClass(string classId, string className, string classNameDE)
         {
-            return value?.Replace("'", "''");
-        }
-        private static bool AddCalendarEntryClass(string classId, string className, string clasNameDE)
-        {
-            string strSql = "SELECT * FROM CalendarEntryClass WHERE calendarEntryClassID ='" + EscapeSqlValue(classId) + "'";
+            string strSql = "SELECT * FROM CalendarEntryClass WHERE calendarEntryClassID ='" + EscapeSql(classId) + "'";
             try
             {
-                var reader3 = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
-                if (!reader3.HasRows)
+                var reader = DAL.Contect.OpenCommand(strSql, false, "").CreateDataReader();
+                if (!reader.HasRows)
                 {
                     Thread.Sleep(dbPauseParameter);
                     strSql = "Insert into CalendarEntryClass (calendarEntryClassID, calendarEntryClass, calendarEntryClass_DE) values ('" +
-                              EscapeSqlValue(classId) + "','" + EscapeSqlValue(className) + "','" + EscapeSqlValue(clasNameDE) + "')";
+                              EscapeSql(classId) + "','" + EscapeSql(className) + "','" + EscapeSql(classNameDE) + "')";
                     DAL.Contect.OpenCommand(strSql, false, "");
                 }
                 return true;
             }
-            catch (Exception d)
+            catch (Exception exception)
             {
-                AppLogManager.Error(d, LogAppModul.Null);
+                AppLogManager.Error(exception, LogAppModul.Null);
                 return false;
             }
         }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Net.Sockets;
 
 namespace EvroLor.Utils.Data.DBUpdate
 {
@@ -19,17 +18,17 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 if (Contect.ExistTable("SyncServices"))
                 {
-                    string COLON = "serverName";
+                    string columnName = "serverName";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [nvarchar](max) NOT NULL DEFAULT ('')"
                                             , "SyncServices"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncServices", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncServices", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "dbName";
+                    columnName = "dbName";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [nvarchar](max) NOT NULL DEFAULT ('')"
                                             , "SyncServices"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncServices", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncServices", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -69,11 +68,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SyncServices")) { 
-                    string COLON = "relversion";
+                    string columnName = "relversion";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [nvarchar](max) NOT NULL DEFAULT ('-')"
                                             , "SyncServices"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncServices", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncServices", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -167,11 +166,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SyncJobs")) {
-                    string COLON = "emailTemplateId";
+                    string columnName = "emailTemplateId";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [int] NOT NULL DEFAULT (0)"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -189,17 +188,17 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 if (Contect.ExistTable("SyncJobs"))
                 {
-                    string COLON = "istNurEinaml";
+                    string columnName = "istNurEinaml";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bit] NOT NULL DEFAULT (0)"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
                     
-                    COLON = "linkToJobId";
+                    columnName = "linkToJobId";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [int] NULL"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -217,17 +216,17 @@ namespace EvroLor.Utils.Data.DBUpdate
             {
                 if (Contect.ExistTable("SyncJobs"))
                 {
-                    string COLON = "lastTermin";
+                    string columnName = "lastTermin";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [datetimeoffset] NULL"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "lastTerminIsOk";
+                    columnName = "lastTerminIsOk";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bit] NOT NULL DEFAULT (1)"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -244,17 +243,17 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SyncJobs")) {
-                    string COLON = "fileTyp";
+                    string columnName = "fileTyp";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL DEFAULT (1)"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "lang";
+                    columnName = "lang";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [nvarchar](16) NOT NULL DEFAULT ('de-DE')"
                                             , "SyncJobs"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -271,23 +270,23 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("Reports")) {
-                    string COLON = "contextTyp";
+                    string columnName = "contextTyp";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL DEFAULT (0)"
                                             , "Reports"
-                                            , COLON);
-                    if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("Reports", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "ownerId";
+                    columnName = "ownerId";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NOT NULL DEFAULT (0)"
                                             , "Reports"
-                                            , COLON);
-                    if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("Reports", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "formatFileTyp";
+                    columnName = "formatFileTyp";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [TinyInt] NOT NULL DEFAULT (0)"
                                             , "Reports"
-                                            , COLON);
-                    if (!Contect.ExistColumn("Reports", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("Reports", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -303,11 +302,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SyncJobs_has_Object")) {
-                    string COLON = "stringId";
+                    string columnName = "stringId";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [nvarchar](max) NULL"
                                             , "SyncJobs_has_Object"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SyncJobs_has_Object", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SyncJobs_has_Object", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -547,29 +546,29 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("User")) {
-                    string COLON = "defaultDeputy2ID";
+                    string columnName = "defaultDeputy2ID";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NULL"
                                             , "User"
-                                            , COLON);
-                    if (!Contect.ExistColumn("User", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("User", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "defaultDeputy3ID";
+                    columnName = "defaultDeputy3ID";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NULL"
                                             , "User"
-                                            , COLON);
-                    if (!Contect.ExistColumn("User", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("User", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "defaultDeputy4ID";
+                    columnName = "defaultDeputy4ID";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NULL"
                                             , "User"
-                                            , COLON);
-                    if (!Contect.ExistColumn("User", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("User", columnName)) Contect.OpenCommand(QUERY, false);
 
-                    COLON = "defaultDeputy5ID";
+                    columnName = "defaultDeputy5ID";
                     QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NULL"
                                             , "User"
-                                            , COLON);
-                    if (!Contect.ExistColumn("User", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("User", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -586,11 +585,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("User")) {
-                    string COLON = "teilAbzug";
+                    string columnName = "teilAbzug";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bit] NOT NULL DEFAULT (0)"
                                             , "User"
-                                            , COLON);
-                    if (!Contect.ExistColumn("User", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("User", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -606,11 +605,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("UserWorkDay")) {
-                    string COLON = "abzugProzent";
+                    string columnName = "abzugProzent";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [int] NOT NULL DEFAULT (100)"
                                             , "UserWorkDay"
-                                            , COLON);
-                    if (!Contect.ExistColumn("UserWorkDay", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("UserWorkDay", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -626,11 +625,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("UserWorkDay")) {
-                    string COLON = "contextTyp";
+                    string columnName = "contextTyp";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [int] NOT NULL DEFAULT (0)"
                                             , "UserWorkDay"
-                                            , COLON);
-                    if (!Contect.ExistColumn("UserWorkDay", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("UserWorkDay", columnName)) Contect.OpenCommand(QUERY, false);
                 }
                 return true;
             }
@@ -646,11 +645,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("UserWorkDay")) {
-                    string COLON = "isWorkingDay";
+                    string columnName = "isWorkingDay";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bit] NOT NULL DEFAULT (0)"
                                             , "UserWorkDay"
-                                            , COLON);
-                    if (!Contect.ExistColumn("UserWorkDay", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("UserWorkDay", columnName)) Contect.OpenCommand(QUERY, false);
                 }
 
                 return true;
@@ -741,11 +740,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SerialCalendarEntry")) {
-                    string COLON = "isDeleted";
+                    string columnName = "isDeleted";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bit] NOT NULL DEFAULT (0)"
                                             , "SerialCalendarEntry"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SerialCalendarEntry", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SerialCalendarEntry", columnName)) Contect.OpenCommand(QUERY, false);
                 }
 
                 return true;
@@ -762,11 +761,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SerialCalendarEntry")) {
-                    string COLON = "erstelltUserID";
+                    string columnName = "erstelltUserID";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NOT NULL DEFAULT (0)"
                                             , "SerialCalendarEntry"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SerialCalendarEntry", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SerialCalendarEntry", columnName)) Contect.OpenCommand(QUERY, false);
                 }
 
                 return true;
@@ -783,11 +782,11 @@ namespace EvroLor.Utils.Data.DBUpdate
             try
             {
                 if (Contect.ExistTable("SerialCalendarEntry")) {
-                    string COLON = "geaendertUserID";
+                    string columnName = "geaendertUserID";
                     string QUERY = string.Format("ALTER TABLE [dbo].[{0}] ADD [{1}] [bigint] NULL "
                                             , "SerialCalendarEntry"
-                                            , COLON);
-                    if (!Contect.ExistColumn("SerialCalendarEntry", COLON)) Contect.OpenCommand(QUERY, false);
+                                            , columnName);
+                    if (!Contect.ExistColumn("SerialCalendarEntry", columnName)) Contect.OpenCommand(QUERY, false);
                 }
 
                 return true;

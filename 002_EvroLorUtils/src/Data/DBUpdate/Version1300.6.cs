@@ -184,7 +184,6 @@ namespace EvroLor.Utils.Data.DBUpdate
 
 
 
-        // UpdateCalendarEntryChangeType
         private static bool UpdateCalendarEntryChangeType()
         {
             Contect.OpenCommand("update  [CalendarEntryChangeType] set [calendarEntryChangeType_DE] = 'Beantragt' where [calendarEntryChangeTypeID]='APPLICATION'", false, "");
@@ -452,14 +451,12 @@ namespace EvroLor.Utils.Data.DBUpdate
 
             if (Contect.ExistTable("TimeTableErrorSettings"))
             {
-                bool rc = Contect.DropTable("TimeTableErrorSettings");
-                isOk &= rc;
+                isOk &= Contect.DropTable("TimeTableErrorSettings");
             }
 
             if (Contect.ExistTable("TimeTableError"))
             {
-                bool rc = Contect.DropTable("TimeTableError");
-                isOk &= rc;
+                isOk &= Contect.DropTable("TimeTableError");
             }
 
             if (!Contect.ExistTable("TimeTableErrorSettingsEx"))

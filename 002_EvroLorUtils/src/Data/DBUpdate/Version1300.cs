@@ -472,7 +472,7 @@ namespace EvroLor.Utils.Data.DBUpdate
             newEntry.RequestMode = false;
             newEntry.ApprovalRequired = false;
             newEntry.IgnoreVisibleALTA = true;
-            newEntry.DefaultStatus = new CalendarEntryChange("APPROVAL");
+            newEntry.DefaultStatus = new CalendarEntryChange(CalendarEntryStatus.APPROVAL);
 
             try
             {
@@ -862,7 +862,7 @@ namespace EvroLor.Utils.Data.DBUpdate
                         $"1, 0, 0, 0, 0, 0, 0, {newEntry.ForeColor}, {newEntry.BackColor}, '{newEntry.DayTypeX}', {newEntry.DayValue}, {newEntry.HourValue}, " +
                         $"'{newEntry.ShortName}', {newEntry.SendEmail.FromBoolToInt()}, {newEntry.RequestMode.FromBoolToInt()}, {newEntry.ApprovalRequired.FromBoolToInt()}, {newEntry.IgnoreVisibleALTA.FromBoolToInt()}, {newEntry.SortingNumber}, " +
                         $"{newEntry.prioritaet}, {newEntry.IsStellvertreterAktiviert.FromBoolToInt()}, {newEntry.istVerfuegbar.FromBoolToInt()}, {(int)newEntry.DeputyActivation}, " +
-                        "'APPLICATION')";
+                        $"'{CalendarEntryStatus.APPLICATION}')";
 
                     Contect.OpenCommand(checkSql);
                 }
