@@ -52,9 +52,9 @@ namespace EvroLor.Utils.ChangeLog
                 }
                 else
                 {
-                    cmd.Parameters.Add("@OLD_VALUE", SqlDbType.NVarChar).Value = GeJsonString(log.OldValue);
+                    cmd.Parameters.Add("@OLD_VALUE", SqlDbType.NVarChar).Value = GetJsonString(log.OldValue);
                 }
-                cmd.Parameters.Add("@NEW_VALUE", SqlDbType.NVarChar).Value = GeJsonString(log.NewValue);
+                cmd.Parameters.Add("@NEW_VALUE", SqlDbType.NVarChar).Value = GetJsonString(log.NewValue);
                 cmd.Parameters.Add("@CHANGED_USER_ID", SqlDbType.BigInt).Value = (long)log.ChangedUserId;
                 cmd.Parameters.Add("@CHANGED_TIME", SqlDbType.DateTimeOffset).Value = log.ChangedTime;
                 cmd.Parameters.Add("@CHANGED_ADRESS", SqlDbType.NVarChar).Value = log.ChangedAdress;
@@ -79,7 +79,7 @@ namespace EvroLor.Utils.ChangeLog
 
         #region PRIVATE METHODS
 
-        private static string GeJsonString( object obj)
+        private static string GetJsonString( object obj)
         {
             try
             {

@@ -18,9 +18,7 @@ namespace EvroLor.Utils.Data.Tools
             watch.Stop();
 
             // Get the elapsed time as a TimeSpan value.
-            TimeSpan ts = watch.Elapsed;
-
-            return ts;
+            return watch.Elapsed;
 
         }
     }
