@@ -1736,7 +1736,7 @@ namespace EvroLor.Utils
 						break;
 					}
 
-					if (!(ce.TotalChargeValueInDaysWithCurrentRules == 1))
+					if (ce.TotalChargeValueInDaysWithCurrentRules != 1)
 					{
 						break;
 					}
